@@ -1,0 +1,56 @@
+using DevelopLibrary.DataProvider;
+using DevelopLibrary.DevelopAPI;
+
+namespace 扩展微指标
+{
+    public class 卡夫曼自适应均线 : IndicatorBase
+    {
+        public double N = 0;
+
+        public 卡夫曼自适应均线()
+        {
+            this.AddParam("N", "12", "1", "1000", "");
+        }
+
+        public override IndicatorPackage Run(IDataProvider DP)
+        {
+            DataProvider = DP;
+            DataArray Ama;
+
+            // With N bars or fewer, the output is the constant 0.
+            if (base.CLOSE.Length > N)
+            {
+                DataArray CLOSE = (DataArray)new DataArray(this.CLOSE, (int)N);
+                DataArray Mom10_Temp = CLOSE - REF(CLOSE, 12);
+                DataArray ERTemp = ABS(CLOSE - REF(CLOSE, 1));
+                DataArray ERTemp2 = SUM(ERTemp, 12);
+                // Efficiency ratio: the absolute 12-bar change divided by the sum of 12 absolute
+                // one-bar changes, giving a value from 0 to 1.
+                DataArray ER = ABS(Mom10_Temp / ERTemp2);
+                // ER = 1 gives about 0.667, squared 0.444; ER = 0 gives about 0.0645, squared
+                // 0.0042. Trending prices therefore pull the line much harder.
+                DataArray SCTemp = ER * 0.6021505376344085 + 0.06451612903225806;
+                DataArray SC_Pow = SCTemp * SCTemp;
+                DataArray FAMA_Before = EMA(CLOSE, 12);
+                Ama = REF(FAMA_Before, 1) + SC_Pow * (CLOSE - REF(FAMA_Before, 1));
+            }
+            else Ama = 0;
+            return new IndicatorPackage(new DataArray[] { Ama }, "");
+        }
+
+        public override string LongName
+        {
+            get
+            {
+                return "WMA";
+            }
+        }
+        public override string Description
+        {
+            get
+            {
+                return "";
+            }
+        }
+    }
+}
