@@ -1,0 +1,13 @@
+#!/usr/bin/env bash
+# Starts a plug-in class in the host over recorded market data:
+#   bash run.sh <DemoIndicator|DemoStrategy> <Namespace.Class> [--symbol CODE] [--cycle tick1] [--data DIR] ...
+# Windows need a display: without one the run goes under xvfb-run.
+set -euo pipefail
+here="$(cd "$(dirname "$0")" && pwd)"
+plugin="$1"; shift
+args=("$here/bin/Host/Host.exe" "$here/bin/$plugin/$plugin.dll" "$@")
+case " $* " in *" --data "*) ;; *) args+=(--data "$here/stubs/data") ;; esac
+if [ -z "${DISPLAY:-}" ] && command -v xvfb-run >/dev/null; then
+  exec xvfb-run -a mono "${args[@]}"
+fi
+exec mono "${args[@]}"
