@@ -17,8 +17,6 @@ namespace DevelopLibrary.Runtime
     {
         private readonly List<EventStrategyBase> strategies = new List<EventStrategyBase>();
         private readonly List<KeyValuePair<EventStrategyBase, string>> subscriptions = new List<KeyValuePair<EventStrategyBase, string>>();
-        private readonly List<Form> forms = new List<Form>();
-        private Thread uiThread;
 
         public void AddStrategy(EventStrategyBase s) { lock (Lock) if (!strategies.Contains(s)) strategies.Add(s); }
         public void RemoveStrategy(EventStrategyBase s) { lock (Lock) strategies.Remove(s); }
@@ -27,29 +25,6 @@ namespace DevelopLibrary.Runtime
             Activate(symbol);
             var e = new KeyValuePair<EventStrategyBase, string>(s, symbol);
             if (on) subscriptions.Add(e); else subscriptions.Remove(e);
-        }
-
-        /// <summary>Shows a window on the UI thread (started on first use).</summary>
-        public void ShowForm(Form form)
-        {
-            Log("window", form.Text);
-            if (uiThread == null)
-            {
-                var ready = new ManualResetEvent(false);
-                uiThread = new Thread(() => { Application.Idle += (s, e) => ready.Set(); Application.Run(); }) { IsBackground = true };
-                uiThread.SetApartmentState(ApartmentState.STA);
-                uiThread.Start();
-                ready.WaitOne(5000);
-            }
-            forms.Add(form);
-            form.HandleCreated += (s, e) => { };
-            RunOnUi(form, () => form.Show());
-        }
-
-        private static void RunOnUi(Form form, Action a)
-        {
-            // Forms built on another thread are shown from a temporary message pump of their own.
-            try { a(); Application.DoEvents(); } catch (Exception ex) { Current.Log("error", "window: " + ex.Message); }
         }
 
         /// <summary>A user's button by the replay clock: "HH:mm:ss=pause|resume|stop".</summary>
@@ -114,7 +89,7 @@ namespace DevelopLibrary.Runtime
                 foreach (var s in strategies.ToList()) s.Stop();
                 Drain();
             }
-            foreach (var f in forms) try { f.Close(); } catch { }
+            CloseForms();
         }
 
         private void Broadcast(string name, Action<EventStrategyBase> callback)
