@@ -4,6 +4,7 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 dotnet build DemoPlugins.slnx -nologo -v q -clp:ErrorsOnly
-for d in bin/DemoStrategy bin/Host bin/Tests; do
+root="${BUILD_ROOT:-$PWD}"
+for d in "$root/bin/DemoStrategy" "$root/bin/Host" "$root/bin/Tests"; do
   gcc -shared -fPIC -O2 -o "$d/libPlusLib.so" stubs/PlusLib/PlusLib.c
 done

@@ -5,7 +5,8 @@
 set -euo pipefail
 here="$(cd "$(dirname "$0")" && pwd)"
 plugin="$1"; shift
-args=("$here/bin/Host/Host.exe" "$here/bin/$plugin/$plugin.dll" "$@")
+root="${BUILD_ROOT:-$here}"
+args=("$root/bin/Host/Host.exe" "$root/bin/$plugin/$plugin.dll" "$@")
 case " $* " in *" --data "*) ;; *) args+=(--data "$here/stubs/data") ;; esac
 if [ -z "${DISPLAY:-}" ] && command -v xvfb-run >/dev/null; then
   exec xvfb-run -a mono "${args[@]}"

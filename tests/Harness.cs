@@ -10,14 +10,13 @@ namespace Tests
     /// <summary>Writes a recorded market into a fresh folder: the stand-in's tables plus tick files.</summary>
     public class Market
     {
-        public static readonly string Repo = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", ".."));
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "market-" + Guid.NewGuid().ToString("N"));
 
         public Market()
         {
             Directory.CreateDirectory(Path.Combine(Dir, "FuturesHisData", "TICK1"));
             foreach (var f in new[] { "instruments.csv", "account.csv" })
-                System.IO.File.Copy(Path.Combine(Repo, "stubs", "data", f), Path.Combine(Dir, f));
+                System.IO.File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, f), Path.Combine(Dir, f));
         }
 
         /// <summary>
