@@ -11,7 +11,7 @@ namespace DemoStrategy.功能扩展
     public class 策略自定义 : EventStrategyBase
     {
         int i = 0;
-        测试OnTick test = new 测试OnTick();//创建这个对象的原因是为了模拟自定义策略的情况
+        功能测试.测试OnTick test = new 功能测试.测试OnTick();//创建这个对象的原因是为了模拟自定义策略的情况
 
         public override void OnStart()
         {
@@ -62,7 +62,7 @@ namespace DemoStrategy.功能扩展
                 // configured again before Start.
                 test.Stop();
                 RemoveEventStrategy(test);//一定要再executer中先移除，否则remove会报异常而不能移除
-                test = new 测试OnTick();
+                test = new 功能测试.测试OnTick();
                 AddEventStrategy("IF1404", test);
                 test.DataProvider.DataCycle = new DataCycle(EnumDataCycle.SecondK, 10);
                 test.Start();
