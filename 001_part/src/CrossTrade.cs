@@ -40,16 +40,16 @@ namespace 扩展微指标
             // earlier bar is never traded.
             if (C120UPC240.LAST > 0)
             {
-                pos = this.GetPosition(SYMBOL, DevelopLibrary.Enums.EnumDirectionType.Long);
-                // Today's long position is closed before a new long opens; the buy is priced at
-                // the best ask and the sell below at the best bid.
+                pos = this.GetPosition(SYMBOL, DevelopLibrary.Enums.EnumDirectionType.Short);
+                // Today's short position is bought back before a new long opens (and today's long
+                // sold before a short); the buy is priced at the best ask and the sell at the best bid.
                 if (pos.TodayPosition > 0) this.CloseBuyToday(ASKPRICE(1).LAST, pos.TodayPosition,
                     EnumOrderType.MarketOrderThenLimit, EnumHedgeFlag.Speculation);
                 this.OpenBuy(ASKPRICE(1).LAST, 1, EnumOrderType.MarketOrderThenLimit, EnumHedgeFlag.Speculation);
             }
             if (C240UPC120.LAST > 0)
             {
-                pos = this.GetPosition(SYMBOL, DevelopLibrary.Enums.EnumDirectionType.Short);
+                pos = this.GetPosition(SYMBOL, DevelopLibrary.Enums.EnumDirectionType.Long);
                 if (pos.TodayPosition > 0) this.CloseSellToday(BIDPRICE(1).LAST, pos.TodayPosition,
                     EnumOrderType.MarketOrderThenLimit, EnumHedgeFlag.Speculation);
                 this.OpenSell(BIDPRICE(1).LAST, 1, EnumOrderType.MarketOrderThenLimit, EnumHedgeFlag.Speculation);

@@ -24,8 +24,8 @@ namespace 扩展微指标
             // Candle close is the mean of OHLC. This array also carries the O, H and L sub-series
             // for candle rendering.
             DataArray HACmopat = (H + L + O + C) / 4;
-            DataArray HAHigh = MAX(H, O, C);
-            DataArray HALow = MIN(L, O, C);
+            DataArray HAHigh = MAX(H, HAOpen, HACmopat);
+            DataArray HALow = MIN(L, HAOpen, HACmopat);
             HACmopat["O"] = HAOpen.Data;
             HACmopat["H"] = HAHigh.Data;
             HACmopat["L"] = HALow.Data;

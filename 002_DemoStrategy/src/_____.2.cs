@@ -50,11 +50,11 @@ namespace DemoStrategy
                 return;
             }
 
-            // With the defaults, the fast average uses 3 ticks and the slow one 7; CROSS comes out
-            // positive on an upward cross and negative on a downward one.
+            // With the defaults, the fast average uses 3 ticks and the slow one 7; CROSS is 1 only
+            // on an upward cross, so the downward CROSS is subtracted: 1 up, -1 down, 0 otherwise.
             DataArray maQuick = IndicatorBase.MA(C,LengthQuick);
             DataArray maSlow = IndicatorBase.MA(C,LengthSlow);
-            DataArray cross = IndicatorBase.CROSS(maQuick, maSlow);
+            DataArray cross = IndicatorBase.CROSS(maQuick, maSlow) - IndicatorBase.CROSS(maSlow, maQuick);
 
 
             // CanOpen is true only before the first entry; after that, each cross closes one lot

@@ -1,8 +1,10 @@
-// Stand-in for the exchange and broker: a plain simulated broker for futures and stocks. Orders
-// rest until the counter quote reaches their price and fill at that quote; returns, fills,
-// rejections and cancels reach the strategy that sent the order, one callback at a time.
+// Stand-in for the exchange and broker: a plain simulated broker for futures and stocks. An order
+// reaches the exchange after the tick it was sent on: from the contract's next tick it fills, whole,
+// at the counter quote once that quote reaches its price (FAK/FOK that cannot are cancelled there).
+// Returns, fills, rejections and cancels reach the strategy that sent the order, one callback at a time.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using DevelopLibrary.DevelopAPI;
 using DevelopLibrary.Enums;
@@ -18,7 +20,7 @@ namespace DevelopLibrary.Runtime
             public double Cost, Margin;
             public List<FuturesPositionDetail> Details = new List<FuturesPositionDetail>();
         }
-        private class Protect { public string Symbol; public EnumDirectionType Side; public double Stop, Profit; public int StopVol, ProfitVol; }
+        private class Protect { public IndicatorBase Owner; public string Symbol; public EnumDirectionType Side; public double Stop, Profit; public int StopVol, ProfitVol; }
 
         private readonly Platform p;
         private int nextRequest, nextSys, nextTrade;
@@ -26,8 +28,12 @@ namespace DevelopLibrary.Runtime
         public readonly List<Trade> Trades = new List<Trade>();
         private readonly Dictionary<Order, IndicatorBase> owners = new Dictionary<Order, IndicatorBase>();
         private readonly Dictionary<Order, double> frozenMargin = new Dictionary<Order, double>();
+        /// <summary>The tick an order arrived on (it meets the market from the next one), and a close's lots taken from today's.</summary>
+        private readonly Dictionary<Order, TickData> arrivedOn = new Dictionary<Order, TickData>();
+        private readonly Dictionary<Order, int> closesToday = new Dictionary<Order, int>();
         private readonly List<Holding> holdings = new List<Holding>();
         private readonly List<Protect> protects = new List<Protect>();
+        private List<string[]> byHand;
         public double Available;
 
         public Broker(Platform platform) { p = platform; }
@@ -52,18 +58,21 @@ namespace DevelopLibrary.Runtime
             lock (p.Lock) { Orders.Add(o); owners[o] = owner; }
             var es = owner as EventStrategyBase;
             if (es != null) es.ORDER_KEY_LIST.Add(o.Key);
-            p.Log("order", "#" + o.RequestID + " " + symbol + " " + d + " " + f + " " + volume + "@" + price + " " + type);
-            Emit(o, s => s.OnOrderReturn(o.Copy()));
+            p.Log("order", "#" + o.RequestID + " " + symbol + " " + d + " " + f + " " + volume + "@" + price + " " + (type == EnumOrderType.LimitPrice ? "Limit" : type.ToString()));
+            Return(o);
             p.Post("Accept", () => Accept(o));
             return o.RequestID;
         }
 
-        private void Emit(Order o, Action<EventStrategyBase> callback)
+        /// <summary>Queues a callback of the order's strategy (none for an indicator's order).</summary>
+        private void Emit(Order o, string name, Action<EventStrategyBase> callback)
         {
             IndicatorBase owner;
             var es = owners.TryGetValue(o, out owner) ? owner as EventStrategyBase : null;
-            if (es != null) p.Post(callback.Method.Name, () => callback(es));
+            if (es != null) p.Post(name, () => callback(es));
         }
+        /// <summary>An order return with the order as it is now.</summary>
+        private void Return(Order o) { var c = o.Copy(); Emit(o, "OnOrderReturn", s => s.OnOrderReturn(c)); }
 
         private void Accept(Order o)
         {
@@ -86,18 +95,15 @@ namespace DevelopLibrary.Runtime
             {
                 o.OrderStatus = EnumOrderStatusType.Rejected; o.StatusMsg = error;
                 p.Log("reject", "#" + o.RequestID + " " + error);
-                Emit(o, s => s.OnOrderRejected(o.Copy()));
-                Emit(o, s => s.OnOrderReturn(o.Copy()));
+                var c = o.Copy();
+                Emit(o, "OnOrderRejected", s => s.OnOrderRejected(c));
+                Return(o);
                 return;
             }
             Available -= margin; frozenMargin[o] = margin;
             o.OrderSysID = (++nextSys).ToString(); o.OrderStatus = EnumOrderStatusType.NoTradeQueueing; o.StatusMsg = "未成交";
-            Emit(o, s => s.OnOrderReturn(o.Copy()));
-            p.Post("Match", () =>
-            {
-                if (!TryFill(o) && (o.OrderType == EnumOrderType.FAK || o.OrderType == EnumOrderType.FOK) && Working(o))
-                    Cancel(o, "未成交已撤单");
-            });
+            arrivedOn[o] = q;
+            Return(o);
         }
 
         /// <summary>Closing lots of the position the order closes, frozen until it fills or is cancelled.</summary>
@@ -105,11 +111,12 @@ namespace DevelopLibrary.Runtime
         {
             var h = Hold(o.InstrumentID, o.OrderDirection == EnumDirectionType.Buy ? EnumPosiDirectionType.Sell : EnumPosiDirectionType.Buy);
             int freeToday = h.Today - h.FrozenToday, freeYd = h.Yd - h.FrozenYd, v = o.VolumeTotalOriginal;
-            if (o.OffsetFlag == EnumOffsetFlagType.CloseToday) { if (v > freeToday) return false; h.FrozenToday += v; return true; }
-            if (Shfe(o.InstrumentID) || o.OffsetFlag == EnumOffsetFlagType.CloseYesterday) { if (v > freeYd) return false; h.FrozenYd += v; return true; }
-            if (v > freeToday + freeYd) return false;
-            int yd = Math.Min(v, freeYd);
-            h.FrozenYd += yd; h.FrozenToday += v - yd;
+            // Close today takes today's lots; on SHFE a plain close (and anywhere close yesterday) only yesterday's;
+            // elsewhere a plain close takes yesterday's first.
+            int today = o.OffsetFlag == EnumOffsetFlagType.CloseToday ? v
+                : Shfe(o.InstrumentID) || o.OffsetFlag == EnumOffsetFlagType.CloseYesterday ? 0 : Math.Max(0, v - freeYd);
+            if (today > freeToday || v - today > freeYd) return false;
+            h.FrozenToday += today; h.FrozenYd += v - today; closesToday[o] = today;
             return true;
         }
 
@@ -119,7 +126,7 @@ namespace DevelopLibrary.Runtime
             if (q == null || !Working(o) || o.OrderStatus == EnumOrderStatusType.Unknown) return false;
             bool buy = o.OrderDirection == EnumDirectionType.Buy;
             double counter = buy ? q.AskPrice1 : q.BidPrice1;
-            if (counter <= 0 || (buy ? counter > o.LimitPrice : counter < o.LimitPrice)) return false;
+            if (counter <= 0 || (buy ? counter > o.LimitPrice + 1e-6 : counter < o.LimitPrice - 1e-6)) return false;  // prices such as C + PriceTick carry binary rounding
             Fill(o, counter);
             return true;
         }
@@ -152,28 +159,28 @@ namespace DevelopLibrary.Runtime
             else
             {
                 var h = Hold(o.InstrumentID, side == EnumPosiDirectionType.Buy ? EnumPosiDirectionType.Sell : EnumPosiDirectionType.Buy);
-                int fromToday = o.OffsetFlag == EnumOffsetFlagType.CloseToday ? v
-                    : Shfe(o.InstrumentID) || o.OffsetFlag == EnumOffsetFlagType.CloseYesterday ? 0 : Math.Max(0, v - h.Yd);
+                int fromToday = closesToday[o];
                 h.Today -= fromToday; h.FrozenToday -= fromToday; h.Yd -= v - fromToday; h.FrozenYd -= v - fromToday;
                 double sign = h.Side == EnumPosiDirectionType.Buy ? 1 : -1;
                 double released = h.Margin * v / (h.Today + h.Yd + v);
                 h.Margin -= released;
                 Available += released + sign * (price - h.Cost) * v * ins.VolumeMultiple;
-                int left = v;
+                int yd = v - fromToday;  // lots closed from yesterday's details, the rest from today's
                 foreach (var d in h.Details.Where(d => d.Volume > 0))
                 {
-                    int n = Math.Min(left, d.Volume);
-                    d.Volume -= n; d.CloseAmount += n * price * ins.VolumeMultiple; left -= n;
-                    if (left == 0) break;
+                    bool today = d.OpenDate == t.TradeDate;
+                    int n = Math.Min(today ? fromToday : yd, d.Volume);
+                    d.Volume -= n; d.CloseAmount += n * price * ins.VolumeMultiple;
+                    if (today) fromToday -= n; else yd -= n;
                 }
                 if (h.Today + h.Yd == 0) h.Cost = 0;
             }
             o.VolumeTraded = v; o.OrderStatus = EnumOrderStatusType.AllTraded; o.StatusMsg = "全部成交";
             Trades.Add(t);
             p.Log("trade", "#" + o.RequestID + " " + o.InstrumentID + " " + o.OrderDirection + " " + o.OffsetFlag + " " + v + "@" + price);
-            Emit(o, s => s.OnOrderReturn(o.Copy()));
-            Emit(o, s => s.OnTrade(t));
-            Emit(o, s => s.OnPosition(t));
+            Return(o);
+            Emit(o, "OnTrade", s => s.OnTrade(t));
+            Emit(o, "OnPosition", s => s.OnPosition(t));
         }
 
         private Holding Hold(string symbol, EnumPosiDirectionType side)
@@ -183,11 +190,48 @@ namespace DevelopLibrary.Runtime
             return h;
         }
 
-        /// <summary>Matches the resting orders of a contract, and its stops, against its newest tick.</summary>
+        /// <summary>A position the account already holds at login (yesterday's lots at an average cost).</summary>
+        public void Held(string symbol, EnumPosiDirectionType side, int yd, double cost)
+        {
+            var h = Hold(symbol, side);
+            var ins = p.Instrument(symbol);
+            h.Yd = yd; h.Cost = cost; h.Margin = cost * ins.VolumeMultiple * yd * ins.MarginRatio;
+        }
+
+        /// <summary>
+        /// trades.csv (time,InstrumentID,Direction,OffsetFlag,Price,Volume): trades made on the account by hand, booked
+        /// when the replay clock reaches them (so those before the first live tick are on record at start); the
+        /// strategies running then hear them through OnTrade and OnPosition.
+        /// </summary>
+        public void BookByHand(Action<string, Action<EventStrategyBase>> tell)
+        {
+            if (byHand == null) byHand = p.Csv("trades.csv").OrderBy(r => DateTime.Parse(r[0], CultureInfo.InvariantCulture)).ToList();
+            while (byHand.Count > 0 && DateTime.Parse(byHand[0][0], CultureInfo.InvariantCulture) <= p.Clock)
+            {
+                var r = byHand[0]; byHand.RemoveAt(0);
+                var o = new Order
+                {
+                    RequestID = ++nextRequest, InstrumentID = r[1], OrderDirection = (EnumDirectionType)Enum.Parse(typeof(EnumDirectionType), r[2], true),
+                    OffsetFlag = (EnumOffsetFlagType)Enum.Parse(typeof(EnumOffsetFlagType), r[3], true), LimitPrice = Platform.Num(r[4]),
+                    VolumeTotalOriginal = int.Parse(r[5]), OrderSysID = (++nextSys).ToString(), InsertDate = p.Clock.ToString("yyyyMMdd"), InsertTime = p.Clock.ToString("HH:mm:ss")
+                };
+                o.OrderRef = o.RequestID.ToString(); o.Key = "K" + o.RequestID;
+                if (o.OffsetFlag != EnumOffsetFlagType.Open && !FreezeClose(o)) { p.Log("reject", "by hand " + string.Join(",", r) + ": 可平仓位不足"); continue; }
+                Orders.Add(o);
+                Fill(o, o.LimitPrice);
+                var t = Trades[Trades.Count - 1];
+                t.TradeTime = DateTime.Parse(r[0], CultureInfo.InvariantCulture).ToString("HH:mm:ss");
+                tell("OnTrade", s => s.OnTrade(t));
+                tell("OnPosition", s => s.OnPosition(t));
+            }
+        }
+
+        /// <summary>Matches the orders of a contract that arrived before its newest tick, and its stops, against that tick.</summary>
         public void OnTick(string symbol)
         {
-            foreach (var o in Orders.Where(x => x.InstrumentID == symbol && Working(x)).ToList()) TryFill(o);
             var q = Quote(symbol);
+            foreach (var o in Orders.Where(x => x.InstrumentID == symbol && Working(x) && arrivedOn.ContainsKey(x) && arrivedOn[x] != q).ToList())
+                if (!TryFill(o) && (o.OrderType == EnumOrderType.FAK || o.OrderType == EnumOrderType.FOK)) Cancel(o, "未成交已撤单");
             foreach (var s in protects.Where(x => x.Symbol == symbol).ToList())
             {
                 bool longSide = s.Side == EnumDirectionType.Buy;
@@ -196,13 +240,15 @@ namespace DevelopLibrary.Runtime
                 if (!stop && !profit) continue;
                 protects.Remove(s);
                 p.Log("order", (stop ? "stop-loss " : "take-profit ") + symbol + " at " + q.LastPrice);
-                ClosePosition(null, symbol, s.Side, longSide ? q.BidPrice1 : q.AskPrice1, stop ? s.StopVol : s.ProfitVol, EnumOrderType.LimitPrice);
+                // Priced at the limit (or the touch without limits) so the close fills at the next tick's quote.
+                double price = longSide ? (q.LowerLimitPrice > 0 ? q.LowerLimitPrice : q.BidPrice1) : (q.UpperLimitPrice > 0 ? q.UpperLimitPrice : q.AskPrice1);
+                ClosePosition(s.Owner, symbol, s.Side, price, stop ? s.StopVol : s.ProfitVol, EnumOrderType.LimitPrice);
             }
         }
 
-        public void SetTakeProfitStopLoss(string symbol, EnumDirectionType side, double stop, int stopVol, double profit, int profitVol)
+        public void SetTakeProfitStopLoss(string symbol, EnumDirectionType side, double stop, int stopVol, double profit, int profitVol, IndicatorBase owner = null)
         {
-            protects.Add(new Protect { Symbol = symbol, Side = side, Stop = stop, StopVol = stopVol, Profit = profit, ProfitVol = profitVol });
+            protects.Add(new Protect { Owner = owner, Symbol = symbol, Side = side, Stop = stop, StopVol = stopVol, Profit = profit, ProfitVol = profitVol });
             p.Log("order", "stop-loss " + stop + " take-profit " + profit + " for " + symbol + " " + side);
         }
 
@@ -214,7 +260,7 @@ namespace DevelopLibrary.Runtime
             {
                 var failed = o.Copy(); failed.StatusMsg = "撤单失败:报单已成交或已撤销";
                 p.Log("cancel", "#" + o.RequestID + " failed: " + o.OrderStatus);
-                Emit(o, s => s.OnCancelOrderFailed(failed));
+                Emit(o, "OnCancelOrderFailed", s => s.OnCancelOrderFailed(failed));
                 return;
             }
             double frozen;
@@ -222,17 +268,15 @@ namespace DevelopLibrary.Runtime
             if (o.OffsetFlag != EnumOffsetFlagType.Open && o.OrderStatus != EnumOrderStatusType.Unknown) Unfreeze(o);
             o.OrderStatus = EnumOrderStatusType.Canceled; o.StatusMsg = message;
             p.Log("cancel", "#" + o.RequestID + " " + message);
-            Emit(o, s => s.OnOrderReturn(o.Copy()));
-            Emit(o, s => s.OnCancelOrderSucceeded(o.Copy()));
+            Return(o);
+            var cancelled = o.Copy();
+            Emit(o, "OnCancelOrderSucceeded", s => s.OnCancelOrderSucceeded(cancelled));
         }
 
         private void Unfreeze(Order o)
         {
             var h = Hold(o.InstrumentID, o.OrderDirection == EnumDirectionType.Buy ? EnumPosiDirectionType.Sell : EnumPosiDirectionType.Buy);
-            int v = o.VolumeTotalOriginal;
-            if (o.OffsetFlag == EnumOffsetFlagType.CloseToday) h.FrozenToday -= v;
-            else if (Shfe(o.InstrumentID) || o.OffsetFlag == EnumOffsetFlagType.CloseYesterday) h.FrozenYd -= v;
-            else { int yd = Math.Min(v, h.FrozenYd); h.FrozenYd -= yd; h.FrozenToday -= v - yd; }
+            h.FrozenToday -= closesToday[o]; h.FrozenYd -= o.VolumeTotalOriginal - closesToday[o];
         }
 
         public void CancelAll(string symbol)

@@ -22,8 +22,8 @@ namespace DevelopLibrary.DevelopAPI
             foreach (var kv in src.subSeries) subSeries[kv.Key] = (double[])kv.Value.Clone();
         }
         public DataArray(int length, double fill) : this(Enumerable.Repeat(fill, Math.Max(0, length)).ToArray()) { }
-        /// <summary>The newest n values of src (all of them when src is shorter).</summary>
-        public DataArray(DataArray src, double n) : this(src.values.Skip(Math.Max(0, src.Length - (int)n)).ToArray()) { }
+        /// <summary>src from bar n on: its first n values (e.g. the warm-up of an n-bar formula) left out.</summary>
+        public DataArray(DataArray src, double n) : this(src.values.Skip(Math.Max(0, (int)n)).ToArray()) { }
 
         public double[] Data { get { return values; } }
         public int Length { get { return values.Length; } }

@@ -52,17 +52,24 @@ namespace DevelopLibrary.DevelopAPI
         public DataCycle DataCycle { get { return provider.DataCycle; } set { provider.DataCycle = value; } }
 
         // ---- life cycle -----------------------------------------------------------------------
+        private bool startPending;
+        /// <summary>Runs OnStart, or, while the contract has no live tick yet, once its first one is in the series.</summary>
         public void Start()
         {
-            if (State != StrategyState.Stopped) return;
+            if (State != StrategyState.Stopped || startPending) return;
+            if (provider.Feed.Replayed == 0) { startPending = true; return; }
             State = StrategyState.Running;
             Platform.Current.Post("OnStart", OnStart);
         }
+        /// <summary>The replay put a live tick of the contract in the series.</summary>
+        internal void TickArrived() { if (startPending) { startPending = false; Start(); } }
         public void Stop()
         {
+            startPending = false;
             if (State == StrategyState.Stopped) return;
             State = StrategyState.Stopped;
-            Platform.Current.Post("OnStop", () => { OnStop(); StopTimer(); });
+            StopTimer();
+            Platform.Current.Post("OnStop", OnStop);
         }
         public void Pause()
         {
@@ -79,15 +86,18 @@ namespace DevelopLibrary.DevelopAPI
         /// <summary>Blocks the caller.</summary>
         public void Wait(int ms) { Thread.Sleep(ms); }
 
-        // ---- timers: real time, callbacks under the platform lock -------------------------------
+        // ---- timers: real time, one a strategy, callbacks one at a time with the others ---------
         public void StartTimer(int ms) { StartTimer(ms, null); }
-        public void StartTimer(int ms, object state) { StarTimer(ms, s => OnTimer(state)); }
-        public void StarTimer(int ms, TimerCallback callback)
+        public void StartTimer(int ms, object state) { SetTimer("OnTimer", ms, s => OnTimer(state)); }
+        public void StarTimer(int ms, TimerCallback callback) { SetTimer(callback.Method.Name, ms, callback); }
+        private void SetTimer(string name, int ms, TimerCallback callback)
         {
             StopTimer();
             var platform = Platform.Current;
-            platform.Log("timer", "every " + ms + " ms");
-            timer = new Timer(s => platform.Dispatch("OnTimer", () => callback(s)), null, ms, ms);
+            platform.Log("timer", name + " every " + ms + " ms");
+            Timer t = null;
+            t = new Timer(s => platform.Dispatch(name, () => { if (timer == t) callback(s); }), null, ms, ms);
+            timer = t;
         }
         public void StopTimer()
         {
@@ -136,7 +146,7 @@ namespace DevelopLibrary.DevelopAPI
         /// <summary>Closes the position on side dir with a stop-loss and a take-profit price (NaN p2 is unused).</summary>
         public void SetTakeProfitStopLoss(string symbol, EnumDirectionType dir, double stopLoss, int stopVolume, double p2, double takeProfit, int profitVolume, string s)
         {
-            Broker.SetTakeProfitStopLoss(symbol, dir, stopLoss, stopVolume, takeProfit, profitVolume);
+            Broker.SetTakeProfitStopLoss(symbol, dir, stopLoss, stopVolume, takeProfit, profitVolume, this);
         }
 
         public List<Position> GetPositionList(string symbol) { return Broker.Positions(x => x.InstrumentID == symbol); }

@@ -171,7 +171,8 @@ namespace DevelopLibrary.DataProvider
 
         public string Symbol { get { return feed.Symbol; } }
         public SymbolFeed Feed { get { return feed; } }
-        public DataManager DataManager { get { return Platform.Current.DataManager; } }
+        /// <summary>Other contracts' providers, in this provider's cycle.</summary>
+        public DataManager DataManager { get { return new DataManager(code => Platform.Current.Provider(code, cycle)); } }
         public DataCycle DataCycle
         {
             get { return cycle; }

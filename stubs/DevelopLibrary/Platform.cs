@@ -39,7 +39,6 @@ namespace DevelopLibrary.Runtime
         public readonly object Lock = new object();
         public DateTime Clock;
         public Broker Broker;
-        public readonly DataManager DataManager;
         private readonly Dictionary<string, SymbolFeed> feeds = new Dictionary<string, SymbolFeed>();
         /// <summary>Feeds whose live ticks take part in the replay, in registration order.</summary>
         public readonly List<SymbolFeed> Active = new List<SymbolFeed>();
@@ -51,7 +50,6 @@ namespace DevelopLibrary.Runtime
         public Platform(string dataPath, TextWriter output, TextReader input)
         {
             DataPath = dataPath; Out = output; In = input;
-            DataManager = new DataManager(code => Provider(code, new DataCycle()));
             Broker = new Broker(this);
             LoadTables();
         }
@@ -119,7 +117,8 @@ namespace DevelopLibrary.Runtime
             return Instruments.TryGetValue(symbol, out i) ? i : new Instrument { InstrumentID = symbol, PriceTick = 1, VolumeMultiple = 1, MarginRatio = 0.1 };
         }
 
-        /// <summary>instruments.csv: 合约,产品代码,交易所,是否自定义,PriceTick,VolumeMultiple,MarginRatio,fees...</summary>
+        /// <summary>instruments.csv: 合约,产品代码,交易所,是否自定义,PriceTick,VolumeMultiple,MarginRatio,fees...;
+        /// account.csv; positions.csv: InstrumentID,PosiDirection,YdPosition,PositionCost held at login.</summary>
         private void LoadTables()
         {
             DevelopAPI.Global.dtInstruments = NewTable(); DevelopAPI.Global.dtStocks = NewTable();
@@ -137,6 +136,8 @@ namespace DevelopLibrary.Runtime
             }
             Accounts.AddRange(Csv("account.csv"));
             Broker.Available = Accounts.Count > 0 ? Num(Accounts[0][4]) : 1000000;
+            foreach (var r in Csv("positions.csv"))
+                Broker.Held(r[0], (EnumPosiDirectionType)Enum.Parse(typeof(EnumPosiDirectionType), r[1]), int.Parse(r[2]), Num(r[3]));
         }
 
         private static DataTable NewTable()

@@ -28,7 +28,7 @@ namespace DevelopLibrary.Runtime
         }
 
         /// <summary>A user's button by the replay clock: "HH:mm:ss=pause|resume|stop".</summary>
-        public class UserAction { public TimeSpan At; public string What; public bool Done; }
+        public class UserAction { public TimeSpan At; public string What; }
 
         /// <summary>Runs strategies on a contract until the end of its data, then stops them.</summary>
         public void RunStrategies(IList<EventStrategyBase> roots, string symbol, DataCycle cycle, IList<UserAction> actions, int speedMs)
@@ -37,52 +37,46 @@ namespace DevelopLibrary.Runtime
             var chart = Activate(symbol);
             if (chart.LiveCount == 0) { Log("error", "no data for " + symbol); return; }
             var statusSent = new HashSet<SymbolFeed>();
-            bool started = false;
-            foreach (var sig in Csv("signals.csv")) { }
-            var signals = Csv("signals.csv").Select(r => new { At = DateTime.Parse(r[0]), Row = r }).OrderBy(x => x.At).ToList();
+            foreach (var s in roots) s.Start();  // OnStart waits for the first live tick
+            var signals = Signals();
             while (true)
             {
                 var feed = Active.Where(f => f.Next != null).OrderBy(f => f.Next.Time).FirstOrDefault();
                 if (feed == null) break;
                 var tick = feed.Next;
                 AdvanceClock(tick.Time, actions);
-                foreach (var sg in signals.Where(x => x.At <= Clock).ToList())
+                Broker.BookByHand(Broadcast);
+                while (signals.Count > 0 && signals.Peek().Key <= Clock)
                 {
-                    signals.Remove(sg);
-                    var r = sg.Row;
-                    var signal = new TradeSignal
-                    {
-                        MainAccount = r[1], InstrumentID = r[2], OffsetFlag = (EnumOffsetFlagType)Enum.Parse(typeof(EnumOffsetFlagType), r[3]),
-                        Direction = (EnumDirectionType)Enum.Parse(typeof(EnumDirectionType), r[4]), Price = Num(r[5]), Volume = int.Parse(r[6])
-                    };
+                    var signal = signals.Dequeue().Value;
                     Broadcast("OnTradeSignalReceived", s => s.OnTradeSignalReceived(signal));
                 }
                 lock (Lock)
                 {
                     feed.Replayed++;
-                    if (statusSent.Add(feed)) Status(feed, EnumInstrumentStatusType.Continous);
-                    if (!started && feed == chart)
-                    {
-                        started = true;
-                        foreach (var s in roots) s.Start();
-                    }
+                    // The tick goes into every series first, so OnStart reading one does not hide a bar open.
+                    var ticked = strategies.Where(s => ((CommonDataProvider)s.DataProvider).Feed == feed).ToList();
+                    var opens = ticked.Select(s => ((CommonDataProvider)s.DataProvider).Sync()).ToList();
+                    foreach (var s in ticked) s.TickArrived();
                     Drain();
-                    foreach (var s in strategies.ToList())
+                    if (statusSent.Add(feed)) Status(feed, EnumInstrumentStatusType.Continous);
+                    // The trading channel's push of a tick comes before the tick's OnTick.
+                    foreach (var sub in subscriptions.Where(x => x.Value == feed.Symbol).ToList())
+                        Dispatch("OnTradeMarketData", () => sub.Key.OnTradeMarketData(tick.Copy()));
+                    for (int i = 0; i < ticked.Count; i++)
                     {
-                        var p = (CommonDataProvider)s.DataProvider;
-                        if (p.Feed != feed || s.State != StrategyState.Running) continue;
-                        bool opened = p.Sync();
+                        var s = ticked[i];
+                        if (s.State != StrategyState.Running) continue;
+                        bool opened = opens[i];
                         var td = tick.Copy();
                         if (opened) Dispatch("OnBarOpen", () => { if (s.State == StrategyState.Running) s.OnBarOpen(td); });
                         Dispatch("OnTick", () => { if (s.State == StrategyState.Running) s.OnTick(td); });
                     }
-                    foreach (var sub in subscriptions.Where(x => x.Value == feed.Symbol).ToList())
-                        Dispatch("OnTradeMarketData", () => sub.Key.OnTradeMarketData(tick.Copy()));
                     Broker.OnTick(feed.Symbol);
                     if (feed.Next == null) Status(feed, EnumInstrumentStatusType.Closed);
                     Drain();
                 }
-                if (speedMs > 0) Thread.Sleep(speedMs);
+                Pump(speedMs);
             }
             lock (Lock)
             {
@@ -108,32 +102,52 @@ namespace DevelopLibrary.Runtime
             Broadcast("OnInstrumentStatusChanged", s => s.OnInstrumentStatusChanged(st));
         }
 
-        /// <summary>Moves the clock, running [StrategyTask] methods and the user's buttons whose time it passes.</summary>
+        /// <summary>signals.csv (time,MainAccount,InstrumentID,OffsetFlag,Direction,Price,Volume) in time order.</summary>
+        private Queue<KeyValuePair<DateTime, TradeSignal>> Signals()
+        {
+            return new Queue<KeyValuePair<DateTime, TradeSignal>>(Csv("signals.csv").Select(r => new KeyValuePair<DateTime, TradeSignal>(
+                DateTime.Parse(r[0], System.Globalization.CultureInfo.InvariantCulture), new TradeSignal
+                {
+                    MainAccount = r[1], InstrumentID = r[2], OffsetFlag = (EnumOffsetFlagType)Enum.Parse(typeof(EnumOffsetFlagType), r[3], true),
+                    Direction = (EnumDirectionType)Enum.Parse(typeof(EnumDirectionType), r[4], true), Price = Num(r[5]), Volume = int.Parse(r[6])
+                })).OrderBy(x => x.Key));
+        }
+
+        /// <summary>
+        /// Moves the clock to a tick's time. [StrategyTask] methods (of running strategies or not) and the user's
+        /// buttons whose time it passes run in time order, the clock at their time; the clock starts at the first tick.
+        /// </summary>
         private void AdvanceClock(DateTime to, IList<UserAction> actions)
         {
-            DateTime from = Clock;
-            Clock = to;
-            foreach (var s in strategies.ToList())
-                foreach (var m in s.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                {
-                    var task = m.GetCustomAttribute<StrategyTaskAttribute>();
-                    if (task == null || task.Time == null) continue;
-                    var at = to.Date + TimeSpan.Parse(task.Time);
-                    if (at <= to && (at > from || from == default(DateTime)) && (from != default(DateTime) || at == to))
-                        Dispatch(m.Name, () => m.Invoke(s, null));
-                    else if (from != default(DateTime) && from.Date != to.Date && at <= to) Dispatch(m.Name, () => m.Invoke(s, null));
-                }
-            if (actions == null) return;
-            foreach (var a in actions.Where(x => !x.Done && to.TimeOfDay >= x.At))
+            DateTime from = Clock == default(DateTime) ? to.AddTicks(-1) : Clock;
+            var due = new List<KeyValuePair<DateTime, Action>>();
+            for (var day = from.Date; day <= to.Date; day = day.AddDays(1))
             {
-                a.Done = true;
-                Log("user", a.What);
                 foreach (var s in strategies.ToList())
-                    lock (Lock)
+                    foreach (var m in s.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                     {
-                        if (a.What == "pause") s.Pause(); else if (a.What == "resume") s.Resume(); else s.Stop();
-                        Drain();
+                        var task = m.GetCustomAttribute<StrategyTaskAttribute>();
+                        if (task != null && task.Time != null) due.Add(new KeyValuePair<DateTime, Action>(day + TimeSpan.Parse(task.Time), () => Dispatch(m.Name, () => m.Invoke(s, null))));
                     }
+                foreach (var a in actions ?? new UserAction[0]) due.Add(new KeyValuePair<DateTime, Action>(day + a.At, () => Press(a.What)));
+            }
+            foreach (var e in due.Where(x => x.Key > from && x.Key <= to).OrderBy(x => x.Key))
+            {
+                Clock = e.Key;
+                e.Value();
+            }
+            Clock = to;
+        }
+
+        /// <summary>The user's button: pause, resume or stop every strategy, or click a window's button.</summary>
+        private void Press(string what)
+        {
+            if (what.StartsWith("click:")) { Log("user", what); Click(what.Substring(6)); return; }
+            lock (Lock)
+            {
+                Log("user", what);
+                foreach (var s in strategies.ToList())
+                    Dispatch(what, () => { if (what == "pause") s.Pause(); else if (what == "resume") s.Resume(); else s.Stop(); });
             }
         }
 
@@ -142,10 +156,12 @@ namespace DevelopLibrary.Runtime
         {
             var dp = Provider(symbol, cycle);
             var chart = dp.Feed;
+            if (chart.LiveCount == 0) Log("error", "no data for " + symbol);
             IndicatorPackage last = null;
             while (chart.Next != null)
             {
-                var feed = Active.Where(f => f.Next != null).OrderBy(f => f.Next.Time).First();
+                // Other contracts' ticks of the same time go first, so each run sees them.
+                var feed = Active.Where(f => f.Next != null).OrderBy(f => f.Next.Time).ThenBy(f => f == chart).First();
                 AdvanceClock(feed.Next.Time, null);
                 lock (Lock)
                 {

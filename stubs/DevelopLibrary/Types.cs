@@ -146,8 +146,8 @@ namespace DevelopLibrary.DevelopAPI
         /// <summary>The line's value at an OLE date.</summary>
         public double ValueAt(double oleDate)
         {
-            double x1 = T1.ToOADate(), x2 = T2.ToOADate();
-            return x2 == x1 ? Y1 : Y1 + (Y2 - Y1) * (oleDate - x1) / (x2 - x1);
+            double span = (T2 - T1).TotalSeconds;
+            return span == 0 ? Y1 : Y1 + (Y2 - Y1) * Math.Round((DateTime.FromOADate(oleDate) - T1).TotalSeconds, 3) / span;
         }
         public DataArray GetLineData() { return dates().Map(ValueAt); }
         public double GetLastY() { return GetLineData().LAST; }

@@ -13,7 +13,7 @@ namespace Host
 {
     public static class Program
     {
-        private const string Usage = "usage: Host.exe <plugin.dll> <Namespace.Class>[,<Namespace.Class>...] [--symbol CODE] [--cycle tick1|minute1|day1...] [--data DIR] [--param NAME=VALUE]... [--speed MS] [--at HH:mm:ss=pause|resume|stop]...";
+        private const string Usage = "usage: Host.exe <plugin.dll> <Namespace.Class>[,<Namespace.Class>...] [--symbol CODE] [--cycle tick1|minute1|day1...] [--data DIR] [--param NAME=VALUE]... [--speed MS] [--at HH:mm:ss=pause|resume|stop|click:TEXT]...";
 
         public static int Main(string[] args)
         {
@@ -67,7 +67,7 @@ namespace Host
             if (strategies.Count > 0)
                 platform.RunStrategies(strategies, symbol, dataCycle, actions, speed);
             else
-                PrintOutputs(output, platform.RunIndicator((IndicatorBase)objects[0], symbol, dataCycle, speed));
+                PrintOutputs(output, (IndicatorBase)objects[0], platform.RunIndicator((IndicatorBase)objects[0], symbol, dataCycle, speed));
             return 0;
         }
 
@@ -105,14 +105,18 @@ namespace Host
             return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
         }
 
-        /// <summary>Each output series: its name, length and last values (with a candle's O/H/L).</summary>
-        public static void PrintOutputs(TextWriter output, IndicatorPackage package)
+        /// <summary>The indicator's label, then each output series: its name, length, drawing style
+        /// and last values (with a candle's O/H/L).</summary>
+        public static void PrintOutputs(TextWriter output, IndicatorBase indicator, IndicatorPackage package)
         {
+            output.WriteLine("indicator " + indicator.GetType().FullName + " '" + indicator.LongName + "'" +
+                (indicator.Description == "" ? "" : " " + indicator.Description));
             if (package == null) { output.WriteLine("no output"); return; }
             for (int i = 0; i < package.Count; i++)
             {
                 var s = package[i];
-                output.WriteLine("output " + i + " '" + s.Name + "' length " + s.Length + " last: " + Last(s.Data));
+                string style = (s.RenderType == FormulaRenderType.Line ? "" : " " + s.RenderType) + (s.Attrs.Count == 0 ? "" : " " + string.Join(",", s.Attrs));
+                output.WriteLine("output " + i + " '" + s.Name + "' length " + s.Length + style + " last: " + Last(s.Data));
                 foreach (var sub in s.SubSeriesNames) output.WriteLine("  " + sub + " last: " + Last(s[sub]));
             }
         }

@@ -20,7 +20,7 @@ namespace DemoStrategy.功能扩展
                 // to FuturesDataTrans in one write.
                 List<FuturesData> mydata = new List<FuturesData>();
 
-                for (int i = TICKCOUNT + 1; i < TICKCOUNT; i++)
+                for (int i = 0; i < TICKCOUNT; i++)
                 {
                     TickData mytick = GetTickData(i);
                     FuturesData myfd = new FuturesData();

@@ -48,7 +48,7 @@ namespace DemoStrategy.功能测试
             // The trade is matched back to its order through OrderSysID, the second level of
             // correspondence after OrderRef.
             Order lo = GetOrderByOrderSysID(trade.OrderSysID);
-            PrintLine("Order的OrderRef：" + lo.OrderRef + ",Trade的OrderRef:Order的OrderSysID：" + lo.OrderSysID + ",Trade的OrderSysID:" + trade.OrderSysID + ",Trade的ExchangeID:" + trade.ExchangeID);
+            PrintLine("Order的OrderRef：" + lo.OrderRef + ",Trade的OrderRef:" + oref + ",Order的OrderSysID：" + lo.OrderSysID + ",Trade的OrderSysID:" + trade.OrderSysID + ",Trade的ExchangeID:" + trade.ExchangeID);
 
         }
     }

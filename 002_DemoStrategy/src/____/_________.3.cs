@@ -33,7 +33,7 @@ namespace DemoStrategy.功能测试
             while (i < OLEDATE.Length)
             {
                 // Takes the first index whose OLE date is at or after the OLE value of beginDT.
-                if (beginDT.ToOADate() >= OLEDATE[i])
+                if (OLEDATE[i] >= beginDT.ToOADate())
                 {
                     beginIndex = i;
                     break;
@@ -46,7 +46,7 @@ namespace DemoStrategy.功能测试
             i = OLEDATE.Length-1;
             while (i > -1)
             {
-                if (endDT.ToOADate() <= OLEDATE[i])
+                if (OLEDATE[i] <= endDT.ToOADate())
                 {
                     endIndex = i;
                     break;
