@@ -39,8 +39,8 @@ namespace Tests
         public void O09_RejectQueueAndCancelByScript()
         {
             var o = Run(If(120, i => 2150 + 0.4 * i), "DemoStrategy.撤单回报");
-            Has(o, "[reject] #1 报单价格非法\n报单回报,状态=Rejected", "可撤单列表中有:1条记录,下单时间是09:15:54发出撤单指令",
-                "[cancel] #2 已撤单", "撤单成功回报:已撤单=============");
+            Has(o, "[reject] #1 报单价格非法\n报单回报,状态=Rejected", "可撤单列表中有:1条记录,下单时间是09:15:54\n发出撤单指令",
+                "[cancel] #2 已撤单", "撤单成功回报:已撤单\n=============");
             Assert.Equal(5, Count(o, "可撤单列表中有"));  // ticks 11 … 15: the order meets the market from the tick after it
         }
 
@@ -49,7 +49,7 @@ namespace Tests
         {
             var o = Run(If(60, i => 2150 + 3 * Math.Sin(i / 4.0), "15:09:00"), "DemoStrategy.双均线策略");
             Has(o, "快速均线下穿慢速均线,开空头仓位\n[order] #1 IF1404 Sell Open 1@2149.0739", "快速均线上穿慢速均线,平掉持有的空单,再开多头仓位",
-                "快速均线下穿慢速均线,平掉持有的多单,再开空头仓位\n[order] #4 IF1404 Sell Close", "***********收盘平仓\n[order] #10 IF1404 Buy Close 2@");
+                "快速均线下穿慢速均线,平掉持有的多单,再开空头仓位\n[order] #4 IF1404 Sell Close", "***********\n收盘平仓\n[order] #10 IF1404 Buy Close 2@");
             Assert.Equal(1, Count(o, "收盘平仓"));
         }
 
@@ -57,8 +57,8 @@ namespace Tests
         public void O16_ReturnsThenFillWithPosition()
         {
             var o = Run(Flat(6), "DemoStrategy.委托成交回报");
-            Has(o, "提交限价单委托\n[order] #1", "委托回报:已提交状态=Unknown", "委托回报:未成交状态=NoTradeQueueing",
-                "委托回报:全部成交状态=AllTraded***************成交回报:IF1404,", "IF1404当前Buy仓持仓=1");
+            Has(o, "提交限价单委托\n[order] #1", "委托回报:已提交\n状态=Unknown", "委托回报:未成交\n状态=NoTradeQueueing",
+                "委托回报:全部成交\n状态=AllTraded\n***************\n成交回报:IF1404,", "IF1404当前Buy仓持仓=1");
         }
 
         [Fact]

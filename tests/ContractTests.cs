@@ -29,14 +29,14 @@ namespace Tests
         public void O04_MacdDiffPrintedEachTick()
         {
             var o = Run(If1404(8, i => 2150), "测试MACD", "IF1404");
-            Assert.Equal("[message] DemoStrategy的策略不能用于真实资金账户，只能用于复盘或者模拟测试\n00000000", o.Replace("\r", "").Trim());
+            Assert.Equal("[message] DemoStrategy的策略不能用于真实资金账户，只能用于复盘或者模拟测试\n0\n0\n0\n0\n0\n0\n0\n0", o.Replace("\r", "").Trim());
         }
 
         [Fact]
         public void O07_AverageOfLastRawTicks()
         {
             var o = Run(If1404(5, i => 2150 + i), "求过去N个Tick平均价", "IF1404", "--cycle", "minute1", "--param", "AvgN=3");
-            Assert.Equal("tick长度不够10tick长度不够10215121522153", o.Trim());
+            Assert.Equal("tick长度不够10\ntick长度不够10\n2151\n2152\n2153", o.Trim());
         }
 
         [Fact]

@@ -27,7 +27,7 @@ namespace Tests
         public void O01_EachTickShowsServerTimeAndPrice()
         {
             var o = Run(M(3), "DemoStrategy.Tick时间戳");
-            Assert.Equal("[" + At(9, 15, 0) + "],当前价为：2150[" + At(9, 15, 6) + "],当前价为：2151[" + At(9, 15, 12) + "],当前价为：2152", o);
+            Assert.Equal("[" + At(9, 15, 0) + "],当前价为：2150\n[" + At(9, 15, 6) + "],当前价为：2151\n[" + At(9, 15, 12) + "],当前价为：2152\n", o);
         }
 
         [Fact]
@@ -57,8 +57,8 @@ namespace Tests
         public void O05_BarOpenShowsPreviousAndNewOpen()
         {
             var o = Run(M(25), "DemoStrategy.测试OnBarOpen", "--cycle", "minute1");
-            Assert.Equal("新的Bar创建时，上一个Bar的开盘价是NaN,现在新创建的Bar的开盘价是2150新的Bar创建时，上一个Bar的开盘价是2150,现在新创建的Bar的开盘价是2160"
-                + "新的Bar创建时，上一个Bar的开盘价是2160,现在新创建的Bar的开盘价是2170", o);
+            Assert.Equal("新的Bar创建时，上一个Bar的开盘价是NaN,现在新创建的Bar的开盘价是2150\n新的Bar创建时，上一个Bar的开盘价是2150,现在新创建的Bar的开盘价是2160\n"
+                + "新的Bar创建时，上一个Bar的开盘价是2160,现在新创建的Bar的开盘价是2170\n", o);
         }
 
         [Fact]
@@ -67,7 +67,7 @@ namespace Tests
             var o = Run(M(25), "DemoStrategy.测试OnTick", "--cycle", "minute1");
             Assert.Equal(3, Count(o, "IF1404Minute1__OnBarOpen"));
             Assert.Equal(25, Count(o, "__OnTick"));
-            InOrder(o, "__OnTick1IF1404Minute1__OnBarOpenIF1404Minute1__OnTick2", "__OnTick2IF1404Minute1__OnBarOpenIF1404Minute1__OnTick3");
+            InOrder(o, "__OnTick1\nIF1404Minute1__OnBarOpen\nIF1404Minute1__OnTick2", "__OnTick2\nIF1404Minute1__OnBarOpen\nIF1404Minute1__OnTick3");
         }
 
         [Fact]
@@ -105,7 +105,7 @@ namespace Tests
         public void O15_StopsItselfOnTheSixthTick()
         {
             var o = Run(M(9), "DemoStrategy.策略内部停止");
-            Assert.EndsWith("\n[0][1][2][3][4][5]*****触发Exit！！！", o);
+            Assert.EndsWith("\n[0]\n[1]\n[2]\n[3]\n[4]\n[5]\n*****\n触发Exit！！！\n", o);
         }
 
         [Fact]
@@ -121,7 +121,7 @@ namespace Tests
         {
             Assert.Equal(3, Count(Run(M(3), "DemoStrategy.限制策略使用"), "策略过期!"));
             var other = M(3).File("account.csv", "UserID,BrokerID,InvestorID,InvestorName,Available\n654321,00001,654321,别人,1000000\n");
-            Assert.Equal("账号不对!账号不对!账号不对!", Run(other, "DemoStrategy.限制策略使用"));
+            Assert.Equal("账号不对!\n账号不对!\n账号不对!\n", Run(other, "DemoStrategy.限制策略使用"));
         }
 
         [Fact]

@@ -135,7 +135,7 @@ namespace Tests
         [Fact]
         public void S25_LoggedInThenSelectedAccounts()
         {
-            Assert.Equal("甲\t123456\t00001\t已登录\t127.0.0.1\t乙\t223256\t00002\t已登录\t127.0.0.1\t甲\t123456\t00001\t已登录\t127.0.0.1\t",
+            Assert.Equal("甲\t123456\t00001\t已登录\t127.0.0.1\t乙\t223256\t00002\t已登录\t127.0.0.1\t\n甲\t123456\t00001\t已登录\t127.0.0.1\t\n",
                 Run(M(1), "", "DemoStrategy.功能测试.多账户用户信息"));
         }
 

@@ -42,6 +42,19 @@ namespace DevelopLibrary.DevelopAPI
         public virtual void OnFuturesAccount(FuturesAccount account) { }
         public virtual void OnSecurityAccount(SecurityAccount account) { }
 
+        /// <summary>
+        /// The older SDK's Print printed a whole line: a class written against it (one that overrides
+        /// OnTick() or OnBarOpen() without arguments) gets a line per call; the newer Print does not end it.
+        /// </summary>
+        public new void Print(object text)
+        {
+            if (olderForm == null)
+                olderForm = GetType().GetMethods().Any(m => (m.Name == "OnTick" || m.Name == "OnBarOpen")
+                    && m.GetParameters().Length == 0 && m.DeclaringType != typeof(EventStrategyBase));
+            if (olderForm == true) PrintLine(text); else base.Print(text);
+        }
+        private bool? olderForm;
+
         // ---- binding to a contract ------------------------------------------------------------
         /// <summary>Binds the strategy to a contract and cycle; its series follow that contract's replay.</summary>
         public void Bind(string symbol, DataCycle cycle)

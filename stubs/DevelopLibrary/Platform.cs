@@ -67,6 +67,11 @@ namespace DevelopLibrary.Runtime
         {
             lock (Out) { Out.Write(text); if (text.Length > 0) atLineStart = text.EndsWith("\n"); }
         }
+        /// <summary>Ends a line that a callback's Print left open, so each callback's text is its own line.</summary>
+        public void EndLine()
+        {
+            lock (Out) if (!atLineStart) { Out.WriteLine(); atLineStart = true; }
+        }
         /// <summary>One tagged line for what the platform does on the code's behalf, e.g. "[order] ...".</summary>
         public void Log(string tag, string text)
         {
@@ -184,7 +189,7 @@ namespace DevelopLibrary.Runtime
 
         private void Invoke(string name, Action callback)
         {
-            try { callback(); }
+            try { callback(); EndLine(); }
             catch (Exception ex)
             {
                 var inner = ex is System.Reflection.TargetInvocationException && ex.InnerException != null ? ex.InnerException : ex;
