@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Xunit;
+using static Tests.Printed;
 
 namespace Tests
 {
@@ -15,8 +16,6 @@ namespace Tests
         static Market Flat(int n) { return If(n, i => 2150 - 0.2 * (i % 3)); }  // a 0.2 saw: an order at the touch fills within two ticks
         static Market Rb(int n) { return new Market().Ticks("rb1410", Days, n, i => 3500 + i % 3, tick: 1); }
         static string Run(Market m, string cls, params string[] more) { return m.Run(cls, new[] { "--symbol", "IF1404" }.Concat(more).ToArray()); }
-        static void Has(string o, params string[] parts) { foreach (var p in parts) Assert.True(o.Contains(p), "missing: " + p + "\n" + o); }
-        static int Count(string o, string part) { return o.Split(new[] { part }, StringSplitOptions.None).Length - 1; }
 
         [Fact]
         public void I01_CrossClosesTheOppositeSideThenOpens()

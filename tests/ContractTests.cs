@@ -8,6 +8,7 @@ using DevelopLibrary.DataClient;
 using DevelopLibrary.DevelopAPI;
 using DevelopLibrary.Runtime;
 using Xunit;
+using static Tests.Printed;
 
 namespace Tests
 {
@@ -21,7 +22,6 @@ namespace Tests
             return m.Run("DemoStrategy." + cls, new[] { "--symbol", symbol }.Concat(options).ToArray());
         }
         static string[] Lines(string o) { return o.Replace("\r", "").Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries); }
-        static void Has(string o, params string[] parts) { foreach (var p in parts) Assert.Contains(p, o); }
         static Market If1404(int n, Func<int, double> price, int step = 6) { return new Market().Ticks("IF1404", One, n, price, step); }
 
         // ---- formulas and tick series inside strategies -------------------------------------------

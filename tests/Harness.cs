@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using Xunit;
 
 namespace Tests
 {
@@ -60,6 +61,18 @@ namespace Tests
             int rc = Host.Program.Run(args.ToArray(), output, new StringReader(input));
             if (rc != 0) throw new Exception("host exit " + rc + ": " + output);
             return output.ToString();
+        }
+    }
+
+    /// <summary>Checks on what a run printed.</summary>
+    public static class Printed
+    {
+        public static int Count(string text, string part) { return text.Split(new[] { part }, StringSplitOptions.None).Length - 1; }
+        public static void Has(string text, params string[] parts) { foreach (var p in parts) Assert.True(text.Contains(p), "missing: " + p + "\n" + text); }
+        public static void InOrder(string text, params string[] parts)
+        {
+            int at = 0;
+            foreach (var p in parts) { at = text.IndexOf(p, at, StringComparison.Ordinal); Assert.True(at >= 0, "missing in order: " + p + "\n" + text); at += p.Length; }
         }
     }
 }

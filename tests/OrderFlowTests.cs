@@ -6,6 +6,7 @@ using System.Reflection;
 using DevelopLibrary.Enums;
 using DevelopLibrary.Runtime;
 using Xunit;
+using static Tests.Printed;
 
 namespace Tests
 {
@@ -19,7 +20,6 @@ namespace Tests
         static Market Flat(int n) { return new Market().Ticks("IF1404", Days, n, i => 2150); }
         static Market Wave(int n) { return new Market().Ticks("IF1404", Days, n, i => Math.Round((2150 + 20 * Math.Sin(i / 40.0)) * 5) / 5); }
         static string Run(Market m, string cls, params string[] more) { return m.Run(cls, new[] { "--symbol", "IF1404" }.Concat(more).ToArray()); }
-        static int Count(string text, string part) { return text.Split(new[] { part }, StringSplitOptions.None).Length - 1; }
 
         /// <summary>A field of the (first) strategy the host ran last.</summary>
         static object Field(string name)

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Linq;
 using Xunit;
+using static Tests.Printed;
 
 namespace Tests
 {
@@ -14,14 +15,8 @@ namespace Tests
             return new Market().Ticks("IF1404", new[] { day }, n, i => 2150 + i, step, start);
         }
         static string Run(Market m, string cls, params string[] more) { return m.Run(cls, new[] { "--symbol", "IF1404" }.Concat(more).ToArray()).Replace("\r", ""); }
-        static int Count(string text, string part) { return text.Split(new[] { part }, StringSplitOptions.None).Length - 1; }
         static DateTime At(int h, int m, int s) { return new DateTime(2014, 4, 3, h, m, s); }
         /// <summary>Asserts the parts appear in this order.</summary>
-        static void InOrder(string text, params string[] parts)
-        {
-            int at = 0;
-            foreach (var p in parts) { at = text.IndexOf(p, at, StringComparison.Ordinal); Assert.True(at >= 0, "missing in order: " + p + "\n" + text); at += p.Length; }
-        }
 
         [Fact]
         public void O01_EachTickShowsServerTimeAndPrice()

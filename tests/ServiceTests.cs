@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using DevelopLibrary.Enums;
 using Xunit;
+using static Tests.Printed;
 
 namespace Tests
 {
@@ -18,12 +19,6 @@ namespace Tests
         static string Run(Market m, string input, string cls, params string[] more)
         {
             return m.RunWith(input, cls, new[] { "--symbol", "IF1404" }.Concat(more).ToArray()).Replace("\r", "");
-        }
-        static int Count(string text, string part) { return text.Split(new[] { part }, StringSplitOptions.None).Length - 1; }
-        static void InOrder(string text, params string[] parts)
-        {
-            int at = 0;
-            foreach (var p in parts) { at = text.IndexOf(p, at, StringComparison.Ordinal); Assert.True(at >= 0, "missing in order: " + p + "\n" + text); at += p.Length; }
         }
 
         // ---- messages, dialogs, sounds, mail, QQ ----------------------------------------------------
