@@ -27,7 +27,7 @@ namespace DevelopLibrary.Runtime
             if (on) subscriptions.Add(e); else subscriptions.Remove(e);
         }
 
-        /// <summary>A user's button by the replay clock: "HH:mm:ss=pause|resume|stop".</summary>
+        /// <summary>A user's button by the replay clock: "HH:mm:ss=pause|resume|stop|click:TEXT".</summary>
         public class UserAction { public TimeSpan At; public string What; }
 
         /// <summary>Runs strategies on a contract until the end of its data, then stops them.</summary>
