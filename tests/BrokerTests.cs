@@ -171,6 +171,10 @@ namespace Tests
             // Only a yesterday lot: close-today is refused, the plain close takes it, nothing is left for the third.
             o = Rb(14).File("positions.csv", Pos + "rb1410,Buy,1,3490\n").Run("DemoStrategy.功能测试.无区分交易所平仓", "--symbol", "rb1410");
             Has(o, "[reject] #1 可平仓位不足", "[trade] #2 rb1410 Sell Close 1@", "[reject] #3 可平仓位不足");
+            // A lot bought on the day before is yesterday's once the trading day changes.
+            o = Rb(14).File("trades.csv", "time,InstrumentID,Direction,OffsetFlag,Price,Volume\n2014-04-02 14:00:00,rb1410,Buy,Open,3490,1\n")
+                .Run("DemoStrategy.功能测试.无区分交易所平仓", "--symbol", "rb1410");
+            Has(o, "[reject] #2 可平仓位不足", "[trade] #3 rb1410 Sell Close 1@", "[reject] #4 可平仓位不足");
         }
 
         [Fact]

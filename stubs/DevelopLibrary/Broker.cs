@@ -131,8 +131,11 @@ namespace DevelopLibrary.Runtime
             return true;
         }
 
-        private void Fill(Order o, double price)
+        private void Fill(Order o, double price) { Fill(o, price, p.Clock); }
+
+        private void Fill(Order o, double price, DateTime when)
         {
+            Roll(when);
             var ins = p.Instrument(o.InstrumentID);
             int v = o.VolumeTotalOriginal;
             double fee = o.OffsetFlag == EnumOffsetFlagType.Open
@@ -146,7 +149,7 @@ namespace DevelopLibrary.Runtime
             {
                 TradeID = (++nextTrade).ToString(), InstrumentID = o.InstrumentID, ExchangeID = ins.ExchangeID, OrderSysID = o.OrderSysID,
                 OrderRef = o.OrderRef, Direction = o.OrderDirection, OffsetFlag = o.OffsetFlag, Price = price, Volume = v,
-                TradeDate = p.Clock.ToString("yyyyMMdd"), TradeTime = p.Clock.ToString("HH:mm:ss")
+                TradeDate = when.ToString("yyyyMMdd"), TradeTime = when.ToString("HH:mm:ss")
             };
             if (o.OffsetFlag == EnumOffsetFlagType.Open)
             {
@@ -183,6 +186,15 @@ namespace DevelopLibrary.Runtime
             Emit(o, "OnPosition", s => s.OnPosition(t));
         }
 
+        /// <summary>Today's lots become yesterday's when the trading day changes.</summary>
+        private void Roll(DateTime when)
+        {
+            if (day != default(DateTime) && when.Date > day)
+                foreach (var h in holdings) { h.Yd += h.Today; h.Today = 0; }
+            if (when.Date > day) day = when.Date;
+        }
+        private DateTime day;
+
         private Holding Hold(string symbol, EnumPosiDirectionType side)
         {
             var h = holdings.FirstOrDefault(x => x.Symbol == symbol && x.Side == side);
@@ -200,8 +212,8 @@ namespace DevelopLibrary.Runtime
 
         /// <summary>
         /// trades.csv (time,InstrumentID,Direction,OffsetFlag,Price,Volume): trades made on the account by hand, booked
-        /// when the replay clock reaches them (so those before the first live tick are on record at start); the
-        /// strategies running then hear them through OnTrade and OnPosition.
+        /// when the replay clock reaches them (so those before the first live tick are on record at start, an earlier
+        /// day's as yesterday's lots); the strategies running then hear them through OnTrade and OnPosition.
         /// </summary>
         public void BookByHand(Action<string, Action<EventStrategyBase>> tell)
         {
@@ -218,17 +230,18 @@ namespace DevelopLibrary.Runtime
                 o.OrderRef = o.RequestID.ToString(); o.Key = "K" + o.RequestID;
                 if (o.OffsetFlag != EnumOffsetFlagType.Open && !FreezeClose(o)) { p.Log("reject", "by hand " + string.Join(",", r) + ": 可平仓位不足"); continue; }
                 Orders.Add(o);
-                Fill(o, o.LimitPrice);
+                Fill(o, o.LimitPrice, DateTime.Parse(r[0], CultureInfo.InvariantCulture));
                 var t = Trades[Trades.Count - 1];
-                t.TradeTime = DateTime.Parse(r[0], CultureInfo.InvariantCulture).ToString("HH:mm:ss");
                 tell("OnTrade", s => s.OnTrade(t));
                 tell("OnPosition", s => s.OnPosition(t));
             }
+            Roll(p.Clock);
         }
 
         /// <summary>Matches the orders of a contract that arrived before its newest tick, and its stops, against that tick.</summary>
         public void OnTick(string symbol)
         {
+            Roll(p.Clock);
             var q = Quote(symbol);
             foreach (var o in Orders.Where(x => x.InstrumentID == symbol && Working(x) && arrivedOn.ContainsKey(x) && arrivedOn[x] != q).ToList())
                 if (!TryFill(o) && (o.OrderType == EnumOrderType.FAK || o.OrderType == EnumOrderType.FOK)) Cancel(o, "未成交已撤单");
