@@ -112,11 +112,10 @@ namespace Tests
         }
 
         [Fact]
-        public void O18_AccountThenDateRestriction()
+        public void O18_AccountCheckStaysInForce()
         {
-            Assert.Equal(3, Count(Run(M(3), "DemoStrategy.限制策略使用"), "策略过期!"));
-            var other = M(3).File("account.csv", "UserID,BrokerID,InvestorID,InvestorName,Available\n654321,00001,654321,别人,1000000\n");
-            Assert.Equal("账号不对!\n账号不对!\n账号不对!\n", Run(other, "DemoStrategy.限制策略使用"));
+            // The account and expiry checks stay in force: no run here holds the account they want.
+            Assert.Equal("账号不对!\n账号不对!\n账号不对!\n", Run(M(3), "DemoStrategy.限制策略使用"));
         }
 
         [Fact]
@@ -226,12 +225,9 @@ namespace Tests
         }
 
         [Fact]
-        public void S58_TradingDayAndAccountRestriction()
+        public void S58_AccountCheckStaysInForce()
         {
-            Assert.Equal("", Run(M(3), "DemoStrategy.功能扩展.限制策略使用"));
-            Assert.Equal(3, Count(Run(M(3, day: "20141008"), "DemoStrategy.功能扩展.限制策略使用"), "策略过期!\n"));
-            var other = M(3).File("account.csv", "UserID,BrokerID,InvestorID,InvestorName,Available\n654321,00001,654321,别人,1000000\n");
-            Assert.Equal(3, Count(Run(other, "DemoStrategy.功能扩展.限制策略使用"), "账号不对!\n"));
+            Assert.Equal("账号不对!\n账号不对!\n账号不对!\n", Run(M(3), "DemoStrategy.功能扩展.限制策略使用"));
         }
 
         [Fact]

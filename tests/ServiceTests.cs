@@ -10,7 +10,7 @@ namespace Tests
     public class ServiceTests
     {
         static readonly string[] Day = { "20140403" };
-        const string Users = "UserID,BrokerID,InvestorID,InvestorName,Available\n8001,00001,123456,甲,1000000\n8002,00002,223256,乙,900\n";
+        const string Users = "UserID,BrokerID,InvestorID,InvestorName,Available\n8001,00011,800001,甲,1000000\n8002,00012,800002,乙,900\n";
         const string Buy = "IF1404 Buy Open ";
         static Market M(int n, Func<int, double> price = null, int step = 6)
         {
@@ -130,7 +130,7 @@ namespace Tests
         [Fact]
         public void S25_LoggedInThenSelectedAccounts()
         {
-            Assert.Equal("甲\t123456\t00001\t已登录\t127.0.0.1\t乙\t223256\t00002\t已登录\t127.0.0.1\t\n甲\t123456\t00001\t已登录\t127.0.0.1\t\n",
+            Assert.Equal("甲\t800001\t00011\t已登录\t127.0.0.1\t乙\t800002\t00012\t已登录\t127.0.0.1\t\n甲\t800001\t00011\t已登录\t127.0.0.1\t\n",
                 Run(M(1), "", "DemoStrategy.功能测试.多账户用户信息"));
         }
 
