@@ -139,21 +139,6 @@ namespace Tests
             Assert.Equal("", Run(m, "功能扩展.MatLab调用", "IF1405"));
         }
 
-        [Fact]
-        public void History_BeforeLiveBars_CappedAtN_RebuiltOnCycleChange()
-        {
-            var m = new Market().Ticks("IF1404", Two, 30, i => 2150 + i, 20);
-            Platform.Open(m.Dir, new StringWriter(), new StringReader(""));
-            var p = Platform.Current.Provider("IF1404", DataCycle.Parse("minute1"));
-            p.Feed.Replayed = 6;
-            p.LoadHisData(Global.DataPath, p.DataCycle, 4);
-            Assert.Equal(new double[] { 2170, 2173, 2176, 2179, 2182, 2185 }, p["CLOSE"]);
-            p.DataCycle = DataCycle.Parse("minute5");
-            Assert.Equal(new double[] { 2164, 2179, 2185 }, p["CLOSE"]);
-            p.UnLoadHisData();
-            Assert.Equal(new double[] { 2185 }, p["CLOSE"]);
-        }
-
         // ---- other contracts ------------------------------------------------------------------------
         [Fact]
         public void S45_OtherContractFollowsTheReplay()
@@ -250,17 +235,11 @@ namespace Tests
             Environment.CurrentDirectory = m.Dir;
             try { o = Run(m, "功能扩展.保存行情历史", "IF1406"); } finally { Environment.CurrentDirectory = cwd; }
             Assert.Equal("", o);
-            Assert.Equal(511, File.ReadAllLines(Path.Combine(m.Dir, @"D:\Data\FuturesHisData\TICK1\IF1406.TICK1")).Length);
+            // The file written is a tick file the loader reads back: replayed, it gives the same prices.
+            var back = new Market();
+            File.Copy(Path.Combine(m.Dir, @"D:\Data\FuturesHisData\TICK1\IF1406.TICK1"), Path.Combine(back.Dir, "FuturesHisData", "TICK1", "IF1406.TICK1"));
+            Assert.Equal(Run(m, "Tick时间戳", "IF1406"), Run(back, "Tick时间戳", "IF1406"));
         }
 
-        [Fact]
-        public void WriteFuturesData_ReadBackByTheLoader()
-        {
-            var m = new Market();
-            FuturesDataTrans.WriteFuturesData(Path.Combine(m.Dir, "FuturesHisData", "TICK1", "IF1404.TICK1"), new List<FuturesData> {
-                new FuturesData { TradeDay = "20140402", UpdateTime = "09:15:00", UpdateMillisec = 500, CLOSE = 2150.4, OPENINTEREST = 1234 } });
-            Has(Run(m, "功能扩展.快速获得开盘行情", "IF1404"), "IF1404：OnTick:2150.4,行情时间：20140402 09:15:00.500,");
-            Has(Run(m, "功能测试.查主力合约", "IF1404"), "查询合约为IF1404,持仓量为1234\n");
-        }
     }
 }

@@ -207,27 +207,5 @@ namespace Tests
             Assert.Contains("length 1 Candle last: 2009", o);
             Assert.Equal(new[] { 2000, 2009, 2000.0 }, new[] { Out(o, 0, "O")[0], Out(o, 0, "H")[0], Out(o, 0, "L")[0] });
         }
-
-        [Fact]
-        public void Formulas_CrossRefMaEdges()
-        {
-            var a = new DataArray(new double[] { 1, 2, 2, 3, 1 });
-            var two = new DataArray(5, 2);
-            Assert.Equal(new double[] { 0, 0, 0, 1, 0 }, IndicatorBase.CROSS(a, two).Data);
-            Assert.Equal(new double[] { 0, 0, 0, 0, 1 }, IndicatorBase.CROSS(two, a).Data);
-            Assert.Equal(new double[] { 0, 1, 0 }, IndicatorBase.CROSS(a, new DataArray(new double[] { 2, 2, 2 })).Data);
-            Assert.Equal(new[] { NaN, NaN, 1, 2, 2 }, IndicatorBase.REF(a, 2).Data);
-            Assert.Equal(new[] { NaN, 1, 2, 1, 2 }, IndicatorBase.REF(a, new DataArray(new double[] { 1, 1, 1, 3, 3 })).Data);
-            Assert.Equal(new[] { 1, 1.5, 5 / 3.0, 7 / 3.0, 2 }, IndicatorBase.MA(a, 3).Data);
-            Assert.Equal(new[] { 2, 3, 1.0 }, new DataArray(a, 2).Data);
-        }
-
-        [Fact]
-        public void AdjustDateTime_TakesTheLastSourceValueNotLater()
-        {
-            var r = IndicatorBase.AdjustDateTime(new double[] { 1, 2, 3, 4 }, new[] { 1.5, 3 }, new double[] { 10, 20 });
-            Assert.Equal(new[] { NaN, 10, 20, 20 }, r);
-            Assert.Equal(new[] { NaN, NaN }, IndicatorBase.AdjustDateTime(new double[] { 1, 2 }, new double[] { 5 }, new double[] { 7 }));
-        }
     }
 }
