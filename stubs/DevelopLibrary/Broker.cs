@@ -327,7 +327,7 @@ namespace DevelopLibrary.Runtime
         // ---- queries ------------------------------------------------------------------------
         private static Position Snapshot(Holding h)
         {
-            return new Position { InstrumentID = h.Symbol, PosiDirection = h.Side, TodayPosition = h.Today, YdPosition = h.Yd, PositionCost = h.Cost, Margin = h.Margin };
+            return new Position { InstrumentID = h.Symbol, PosiDirection = h.Side, TodayPosition = h.Today, YdPosition = h.Yd, PositionCost = h.Cost };
         }
         public Position GetPosition(string symbol, EnumDirectionType dir)
         {
@@ -348,6 +348,5 @@ namespace DevelopLibrary.Runtime
                 || (status == EnumOrderStatusType.PartTradedQueueing ? o.OrderStatus == EnumOrderStatusType.NoTradeQueueing || o.OrderStatus == status
                 : status == EnumOrderStatusType.未成交 ? Working(o) : o.OrderStatus == status))).ToList();
         }
-        public List<Order> Unfilled(string symbol) { return Orders.Where(o => o.InstrumentID == symbol && Working(o)).ToList(); }
     }
 }

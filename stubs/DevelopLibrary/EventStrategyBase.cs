@@ -175,7 +175,7 @@ namespace DevelopLibrary.DevelopAPI
         public List<Order> GetOrderList(EnumOrderStatusType status) { return Broker.OrderList(null, status); }
         public List<Order> GetOrderList(string symbol, EnumOrderStatusType status) { return Broker.OrderList(symbol, status); }
         public List<Order> GetAllOrderList() { return Broker.OrderList(null, null); }
-        public List<Order> GetUnAllTradedOrderList(string symbol) { return Broker.Unfilled(symbol); }
+        public List<Order> GetUnAllTradedOrderList(string symbol) { return Broker.OrderList(symbol, EnumOrderStatusType.未成交); }
         public Order GetOrderByRequestID(int requestId) { return Broker.Orders.FirstOrDefault(o => o.RequestID == requestId); }
         public Order GetOrderByOrderSysID(string orderSysID) { return Broker.Orders.FirstOrDefault(o => o.OrderSysID == orderSysID); }
     }

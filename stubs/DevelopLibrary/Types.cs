@@ -70,7 +70,6 @@ namespace DevelopLibrary.DevelopAPI
         public int YdPosition, TodayPosition;
         /// <summary>Average cost per unit of the open lots.</summary>
         public double PositionCost;
-        public double Margin;
     }
 
     public class FuturesPositionDetail
