@@ -21,7 +21,7 @@ namespace Tests
         public void I01_CrossClosesTheOppositeSideThenOpens()
         {
             var o = Run(If(60, i => 2150 + 3 * Math.Sin(i / 4.0)), "扩展微指标.CrossTrade", "--param", "N1=3", "--param", "N2=6");
-            Has(o, "Sell Open 1@", "Buy Open 1@", "[trade] #4 IF1404 Buy CloseToday 1@", "output 1 '' length 60");
+            Has(o, "Sell Open 1@", "Buy Open 1@", "[trade] #4 IF1404 Buy CloseToday 1@", "output 1 '' length 120");
             Assert.DoesNotContain("[reject]", o);
         }
 

@@ -151,10 +151,14 @@ namespace DevelopLibrary.Runtime
             }
         }
 
-        /// <summary>Runs an indicator after each live tick of the chart's contract; returns its last outputs.</summary>
+        /// <summary>
+        /// Runs an indicator after each live tick of the chart's contract; returns its last outputs.
+        /// The chart holds the contract's earlier trading days as bars of its cycle before the live ones.
+        /// </summary>
         public IndicatorPackage RunIndicator(IndicatorBase indicator, string symbol, DataCycle cycle, int speedMs)
         {
             var dp = Provider(symbol, cycle);
+            dp.LoadHisData(DataPath, cycle, int.MaxValue);
             var chart = dp.Feed;
             if (chart.LiveCount == 0) Log("error", "no data for " + symbol);
             IndicatorPackage last = null;
