@@ -81,9 +81,17 @@ namespace Tests
         }
 
         [Fact]
-        public void S70_SeveralOutputsOfTheBuiltInMacd()
+        public void S70_SeveralOutputsOfTheBuiltInMacdStartedLater()
         {
-            Has(Run(If1404(3, i => 2150), "指标测试.返回多个数据", "IF1404"), "返回个数3ip[0]：DIFF0", "返回个数3ip[1]：DEA0", "返回个数3ip[DIFF]：DIFF0");
+            Func<int, double> p = i => 2150 + (i * 7) % 11;
+            var o = Run(If1404(20, p), "指标测试.返回多个数据", "IF1404", "--at", "09:15:57=start");
+            double s = p(0), g = s, dea = 0;
+            for (int i = 1; i < 10; i++) { s += (p(i) - s) * 2 / 13; g += (p(i) - g) * 2 / 27; dea += (s - g - dea) * 2 / 10; }  // ticks 09:15:00 … 09:15:54
+            Func<string, double> after = label => double.Parse(Regex.Match(o, Regex.Escape(label) + @"(\S+)").Groups[1].Value);
+            Assert.StartsWith("[user] start", o);
+            Assert.InRange(after("返回个数3ip[0]：DIFF") - (s - g), -1e-9, 1e-9);
+            Assert.InRange(after("返回个数3ip[1]：DEA") - dea, -1e-9, 1e-9);
+            Assert.InRange(after("返回个数3ip[DIFF]：DIFF") - (s - g), -1e-9, 1e-9);
         }
 
         [Fact]

@@ -27,7 +27,7 @@ namespace DevelopLibrary.Runtime
             if (on) subscriptions.Add(e); else subscriptions.Remove(e);
         }
 
-        /// <summary>A user's button by the replay clock: "HH:mm:ss=pause|resume|stop|click:TEXT".</summary>
+        /// <summary>A user's button by the replay clock: "HH:mm:ss=start|pause|resume|stop|click:TEXT".</summary>
         public class UserAction { public TimeSpan At; public string What; }
 
         /// <summary>Runs strategies on a contract until the end of its data, then stops them.</summary>
@@ -37,7 +37,8 @@ namespace DevelopLibrary.Runtime
             var chart = Activate(symbol);
             if (chart.LiveCount == 0) { Log("error", "no data for " + symbol); return; }
             var statusSent = new HashSet<SymbolFeed>();
-            foreach (var s in roots) s.Start();  // OnStart waits for the first live tick
+            // OnStart waits for the first live tick, or for the user's start button when the run has one.
+            if (actions == null || !actions.Any(a => a.What == "start")) foreach (var s in roots) s.Start();
             var signals = Signals();
             while (true)
             {
@@ -139,7 +140,7 @@ namespace DevelopLibrary.Runtime
             Clock = to;
         }
 
-        /// <summary>The user's button: pause, resume or stop every strategy, or click a window's button.</summary>
+        /// <summary>The user's button: start, pause, resume or stop every strategy, or click a window's button.</summary>
         private void Press(string what)
         {
             if (what.StartsWith("click:")) { Log("user", what); Click(what.Substring(6)); return; }
@@ -147,7 +148,7 @@ namespace DevelopLibrary.Runtime
             {
                 Log("user", what);
                 foreach (var s in strategies.ToList())
-                    Dispatch(what, () => { if (what == "pause") s.Pause(); else if (what == "resume") s.Resume(); else s.Stop(); });
+                    Dispatch(what, () => { if (what == "start") s.Start(); else if (what == "pause") s.Pause(); else if (what == "resume") s.Resume(); else s.Stop(); });
             }
         }
 

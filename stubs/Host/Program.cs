@@ -13,7 +13,7 @@ namespace Host
 {
     public static class Program
     {
-        private const string Usage = "usage: Host.exe <plugin.dll> <Namespace.Class>[,<Namespace.Class>...] [--symbol CODE] [--cycle tick1|minute1|day1...] [--data DIR] [--param NAME=VALUE]... [--speed MS] [--at HH:mm:ss=pause|resume|stop|click:TEXT]...";
+        private const string Usage = "usage: Host.exe <plugin.dll> <Namespace.Class>[,<Namespace.Class>...] [--symbol CODE] [--cycle tick1|minute1|day1...] [--data DIR] [--param NAME=VALUE]... [--speed MS] [--at HH:mm:ss=start|pause|resume|stop|click:TEXT]...";
 
         public static int Main(string[] args)
         {
