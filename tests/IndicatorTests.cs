@@ -87,6 +87,10 @@ namespace Tests
             Assert.InRange(Out(o, 0).Last() - (s - l), -1e-4, 1e-4);
             Assert.InRange(Out(o, 2).Last() - 2 * (s - l - dea), -1e-4, 1e-4);
             Assert.Contains("output 2 'MACD' length 20 COLORSTICK", o);
+            // No history day: the first bar is refreshed while it is the only one stored.
+            o = new Market().Ticks("IF1404", new[] { "20140403" }, 12, p, 20).Run("扩展微指标.MACDIncrement", "--symbol", "IF1404", "--cycle", "minute1");
+            Assert.DoesNotContain("[error]", o);
+            Assert.Equal(new[] { -0.0798, -0.2211, -0.4091 }, Out(o, 0).Skip(1));
         }
 
         [Fact]
@@ -180,6 +184,8 @@ namespace Tests
             Assert.Contains("output 0 '' length 48 last: ", o);
             Assert.Equal(new[] { 2004.7991, 2005.8759, 2006.5233 }, Out(o, 0).Skip(2));
             Assert.Contains("length 1 last: 0", Tick("扩展微指标.卡夫曼自适应均线", 6, i => 2000));
+            o = Tick("扩展微指标.卡夫曼自适应均线", 30, i => 2000 + i * i % 13, "--param", "N=5");  // N sets the lookbacks
+            Assert.Equal(new[] { 2005.3468, 2007.1271, 2008.029 }, Out(o, 0).Skip(2));
         }
 
         [Fact]

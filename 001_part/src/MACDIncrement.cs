@@ -14,7 +14,7 @@ namespace 扩展微指标
 
         /// <summary>
         /// These lists persist across Run calls. Bars already stored are not recomputed; new bars
-        /// are appended and the last stored bar is refreshed.
+        /// are appended and the last stored bar is refreshed; fewer bars than stored start them over.
         /// </summary>
         private List<double> ShortEMA = new List<double>();
         private List<double> LongEMA = new List<double>();
@@ -58,7 +58,9 @@ namespace 扩展微指标
         private List<double> SubList(List<double> leftdata, List<double> rightdata, List<double> storageData, double times)
         {
             // rightdata must be at least as long as leftdata. When no bars are new, only the last
-            // element is refreshed, because the latest bar can still change tick by tick.
+            // element is refreshed, because the latest bar can still change tick by tick; fewer bars
+            // than stored (another contract or cycle) start the list over.
+            if (storageData.Count > leftdata.Count) storageData.Clear();
             if (storageData.Count < leftdata.Count)
             {
                 for (int i = storageData.Count; i < leftdata.Count; i++)
@@ -76,6 +78,7 @@ namespace 扩展微指标
 
         private List<double> SimpleEMA(DataArray BaseData, double period, List<double> storageData)
         {
+            if (storageData.Count > BaseData.Length) storageData.Clear();
             if (storageData.Count < BaseData.Length)
             {
                 for (int i = storageData.Count; i < BaseData.Length; i++)
@@ -96,9 +99,8 @@ namespace 扩展微指标
             else
             {
                 int IndexOfData=storageData.Count-1;
-                // This refresh path reads the previous element, so it relies on at least two
-                // stored values.
-                storageData[IndexOfData] = BaseData[IndexOfData] * 2 / (period + 1) + storageData[IndexOfData - 1] * (1 - 2 / (period + 1));
+                // A lone stored value is the seed, refreshed with the raw input value.
+                storageData[IndexOfData] = IndexOfData == 0 ? BaseData[0] : BaseData[IndexOfData] * 2 / (period + 1) + storageData[IndexOfData - 1] * (1 - 2 / (period + 1));
             }
 
             return storageData;

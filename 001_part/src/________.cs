@@ -21,17 +21,17 @@ namespace 扩展微指标
             if (base.CLOSE.Length > N)
             {
                 DataArray CLOSE = (DataArray)new DataArray(this.CLOSE, (int)N);
-                DataArray Mom10_Temp = CLOSE - REF(CLOSE, 12);
+                DataArray Mom10_Temp = CLOSE - REF(CLOSE, (int)N);
                 DataArray ERTemp = ABS(CLOSE - REF(CLOSE, 1));
-                DataArray ERTemp2 = SUM(ERTemp, 12);
-                // Efficiency ratio: the absolute 12-bar change divided by the sum of 12 absolute
+                DataArray ERTemp2 = SUM(ERTemp, (int)N);
+                // Efficiency ratio: the absolute N-bar change divided by the sum of N absolute
                 // one-bar changes, giving a value from 0 to 1.
                 DataArray ER = ABS(Mom10_Temp / ERTemp2);
                 // ER = 1 gives about 0.667, squared 0.444; ER = 0 gives about 0.0645, squared
                 // 0.0042. Trending prices therefore pull the line much harder.
                 DataArray SCTemp = ER * 0.6021505376344085 + 0.06451612903225806;
                 DataArray SC_Pow = SCTemp * SCTemp;
-                DataArray FAMA_Before = EMA(CLOSE, 12);
+                DataArray FAMA_Before = EMA(CLOSE, (int)N);
                 Ama = REF(FAMA_Before, 1) + SC_Pow * (CLOSE - REF(FAMA_Before, 1));
             }
             else Ama = 0;
