@@ -151,11 +151,11 @@ namespace Tests
         [Fact]
         public void S45_OtherContractFollowsTheReplay()
         {
-            var m = If1404(4, i => 2150 + i).Ticks("IF1311", Two, 4, i => 2300, 6, "09:15:01");
+            var m = If1404(4, i => 2150 + i).Ticks("IF1311", Two, 4, i => 2300 + i, 6, "09:15:01");
             var l = Lines(Run(m, "功能测试.取另一个合约的数据", "IF1404"));
             Assert.Equal("IF1404,当前价格是2150,当前时间是:09:15:00.000", l[0]);
-            Assert.Equal("0123", string.Concat(l.Where((x, i) => i % 3 == 1).Select(x => x.Substring(x.Length - 1))));
-            Assert.Equal("0111", string.Concat(l.Where((x, i) => i % 3 == 2).Select(x => x.Substring(x.Length - 1))));
+            // Both series of the other contract (same cycle, one minute) show its last price so far.
+            Assert.Equal("NaN NaN 2304 2304 2305 2305 2306 2306", string.Join(" ", l.Where((x, i) => i % 3 > 0).Select(x => x.Substring(x.LastIndexOf('是') + 1))));
         }
 
         [Fact]
@@ -203,8 +203,10 @@ namespace Tests
         {
             var m = new Market().Ticks("IF1404", Two, 20, i => i <= 20 ? 2160 : i < 30 ? 2165 : 2155).Ticks("IF1405", Two, 20, i => 2150);
             var o = Run(m, "策略范例.价差套利", "IF1405");
-            Has(o, "历史价差平均值为:10\n", "当前价差为15\n", "当前价差为5\n");
-            Assert.Equal(new[] { 4, 2 }, new[] { @"\[order\]", @"\[trade\]" }.Select(x => Regex.Matches(o, x).Count)); // the closes are priced away from the touch
+            Has(o, "历史价差平均值为:10\n", "当前价差为15\n", "当前价差为5\n", "[trade] #3 IF1404 Buy Close", "[trade] #4 IF1405 Sell Close", "[trade] #5 IF1404 Buy Open");
+            // Opened inside the band short IF1404, closed outside it; then the next spread opens.
+            m = new Market().Ticks("IF1404", Two, 20, i => i <= 20 ? 2140 : i < 30 ? 2145 : 2135).Ticks("IF1405", Two, 20, i => 2150);
+            Has(Run(m, "策略范例.价差套利", "IF1405"), "[trade] #1 IF1404 Sell Open", "[trade] #3 IF1404 Buy Close", "[trade] #4 IF1405 Sell Close", "[trade] #5 IF1404 Buy Open");
         }
 
         // ---- stocks, globals, tick files ----------------------------------------------------------------
@@ -215,6 +217,11 @@ namespace Tests
                 .File("positions.csv", "InstrumentID,PosiDirection,YdPosition,PositionCost\n600000.SSE,Buy,1000,11\n");
             var o = Run(m, "策略范例.全市场选股", "600000.SSE");
             Has(o, "0/4 000300.SSE\n1/4 600000.SSE\n2/4 601098.SSE\n3/4 000001.SZSE\n", "[order] #1 000001.SZSE Buy Open 9400@11 ", "[order] #2 600000.SSE Sell Close 1000@9.89 ", "[trade] #2 600000.SSE Sell Close 1000@9.99");
+            Assert.Equal(1, Count(o, "Sell Close 1000@9.89"));  // sold once, not again on every later tick
+            // At the upper limit with no ask the buy waits for an ask to size its volume.
+            m = new Market().Ticks("600000.SSE", Two, 3, i => 10, tick: 0.01).File("FuturesHisData/TICK1/000001.SZSE.TICK1", "TradeDay,UpdateTime,CLOSE,ASKPRICE1,PRECLOSEPRICE,UPPERLIMITPRICE\n" +
+                "20140401,09:15:00,10,10,10,11\n20140402,09:15:00,11,0,10,11\n20140402,09:15:06,11,11,10,11\n");
+            Has(Run(m, "策略范例.全市场选股", "600000.SSE"), "[order] #1 000001.SZSE Buy Open 9000@11 ");
         }
 
         [Fact]

@@ -202,6 +202,9 @@ namespace Tests
             var o = Run(M(5), "", "DemoStrategy.窗口范例.窗口下单.窗口下单", "--at", "09:15:06=pause", "--at", "09:15:12=resume", "--at", "09:15:18=click:开仓");
             InOrder(o, "[window] show Form1", "0   2150", "[user] pause", "[window] show Form1", "[order] #1 " + Buy + "10@2152.2",
                 "0   2154", "[window] closed Form1: 2154");
+            // Started again after a stop, the strategy opens a new window.
+            o = Run(M(5), "", "DemoStrategy.窗口范例.窗口下单.窗口下单", "--at", "09:15:00=start", "--at", "09:15:06=stop", "--at", "09:15:12=start", "--at", "09:15:18=click:开仓");
+            InOrder(o, "[window] closed Form1: 2150", "[window] show Form1\n0   2152", "[order] #1 ", "[window] closed Form1: 2154");
         }
 
         [Fact]

@@ -77,8 +77,8 @@ namespace DemoStrategy.策略范例
                     else
                     {
                         buyIF1404 = true;
-                        OpenBuy(IF1404.BIDPRICE(1).LAST, 1, "IF1404");
-                        OpenSell(ASKPRICE(1).LAST);
+                        OpenBuy(IF1404.ASKPRICE(1).LAST, 1, "IF1404");
+                        OpenSell(BIDPRICE(1).LAST);
                     }
                 }
                 //如果当前价差小于历史平均值，多价差
@@ -91,8 +91,8 @@ namespace DemoStrategy.策略范例
                     {
                         //买入价差
                         buyIF1404 = true;
-                        OpenBuy(IF1404.BIDPRICE(1).LAST, 1, "IF1404");
-                        OpenSell(ASKPRICE(1).LAST);
+                        OpenBuy(IF1404.ASKPRICE(1).LAST, 1, "IF1404");
+                        OpenSell(BIDPRICE(1).LAST);
 
                     }
                     else
@@ -124,8 +124,8 @@ namespace DemoStrategy.策略范例
                         }
                         else//卖出价差
                         {
-                            CloseBuy(IF1404.BIDPRICE(1).LAST - PriceTick * INSTRUMENT.PriceTick, 1, "IF1404");
-                            CloseSell(ASKPRICE(1).LAST + PriceTick * INSTRUMENT.PriceTick);
+                            CloseBuy(IF1404.ASKPRICE(1).LAST + PriceTick * INSTRUMENT.PriceTick, 1, "IF1404");
+                            CloseSell(BIDPRICE(1).LAST - PriceTick * INSTRUMENT.PriceTick);
                         }
                     }
                 }
@@ -143,8 +143,8 @@ namespace DemoStrategy.策略范例
                         }
                         else//卖出价差
                         {
-                            CloseBuy(IF1404.BIDPRICE(1).LAST - PriceTick * INSTRUMENT.PriceTick, 1, "IF1404");
-                            CloseSell(ASKPRICE(1).LAST + PriceTick * INSTRUMENT.PriceTick);
+                            CloseBuy(IF1404.ASKPRICE(1).LAST + PriceTick * INSTRUMENT.PriceTick, 1, "IF1404");
+                            CloseSell(BIDPRICE(1).LAST - PriceTick * INSTRUMENT.PriceTick);
                         }
                     }
                 }
@@ -176,9 +176,9 @@ namespace DemoStrategy.策略范例
                 //如果两笔平仓都已成交，计数清零
                 if (Count == 2)
                 {
-                    // Close fills reset the count but never set canOpen, so after the first round
-                    // trip no new spread is opened.
+                    // Both legs closed: the next spread may be opened.
                     Count = 0;
+                    canOpen = true;
                 }
             }
         }

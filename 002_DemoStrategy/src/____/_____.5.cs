@@ -18,6 +18,8 @@ namespace DemoStrategy.功能测试
         /// </summary>
         double maxOpenInterest = double.MinValue;//最大持仓量
 
+        string mainInstrumentID = null;//当前主力合约
+
         public override void OnStart()
         {
             //查出所有合约
@@ -31,11 +33,13 @@ namespace DemoStrategy.功能测试
         {
             PrintLine("查询合约为" + td.InstrumentID + ",持仓量为" + td.OpenInterest);
 
-            // Only a strictly larger open interest switches contracts, so ties keep the earlier
-            // one.
+            // The main contract's own drops lower the mark; only a strictly larger open interest
+            // switches contracts, so ties keep the earlier one.
+            if (td.InstrumentID == mainInstrumentID && td.OpenInterest < maxOpenInterest) maxOpenInterest = td.OpenInterest;
             if (td.OpenInterest > maxOpenInterest)
             {
                 maxOpenInterest = td.OpenInterest;
+                mainInstrumentID = td.InstrumentID;
                 PrintLine("主力合约调整为" + td.InstrumentID + ",持仓量为" + td.OpenInterest);
                 // Publishes the result through a global value that other strategies can read.
                 IndicatorBase.SetGlobalValue("MainInstrumentID", td.InstrumentID);

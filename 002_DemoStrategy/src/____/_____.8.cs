@@ -113,6 +113,12 @@ namespace DemoStrategy.策略范例
                     continue;
                 }
 
+                //卖一价有效（涨停无卖盘时不买，否则手数无法计算）
+                if (!(stock.ASKPRICE(1).LAST > 0))
+                {
+                    continue;
+                }
+
                 //比昨收价上涨超过OverPreclose
                 if ((stock.CLOSE.LAST - stock.PRECLOSEPRICE) / stock.PRECLOSEPRICE < OverPreclose)
                 {
@@ -130,7 +136,7 @@ namespace DemoStrategy.策略范例
         private void SellStock()
         {
             //遍历持仓的股票
-            foreach (Position p in StockPositionList.Values)
+            foreach (Position p in new List<Position>(StockPositionList.Values))
             {
                 //昨日仓位大于0
                 if (p.YdPosition <= 0)
@@ -158,6 +164,9 @@ namespace DemoStrategy.策略范例
 
                 //卖出
                 Sell(limitprice, p.YdPosition, symbol.SYMBOL);
+
+                //然后从持仓队列中删除，保证不会重复卖出
+                StockPositionList.Remove(p.InstrumentID);
             }
         }
 

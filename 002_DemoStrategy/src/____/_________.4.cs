@@ -26,9 +26,8 @@ namespace DemoStrategy.功能测试
         public override void OnTick(TickData td)
         {
             PrintLine(SYMBOL+",当前价格是"+C.LASTVALUE+",当前时间是:"+SERVERTIME.ToString("HH:mm:ss.fff"));
-            // Prints C.Length, the number of bars loaded for the other contract.
-            PrintLine("IF1311,与策略相同周期，当前价格是" + evSameCycle.C.Length);
-            PrintLine("IF1311,1分钟周期，当前价格是" + evMInute1.C.Length);
+            PrintLine("IF1311,与策略相同周期，当前价格是" + evSameCycle.C.LASTVALUE);
+            PrintLine("IF1311,1分钟周期，当前价格是" + evMInute1.C.LASTVALUE);
         }
     }
 }

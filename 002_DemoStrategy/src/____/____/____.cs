@@ -20,6 +20,8 @@ namespace DemoStrategy.窗口范例.窗口下单
         /// </summary>
        public override void OnStart()
         {
+            //停止时窗口已释放，再次启动时重建
+            if (f1.IsDisposed) f1 = new Form1();
             //构造函数给的C代表程序加载的第一个合约
             f1.e1 = this;
             //窗口的随时间播放和Tick播放方式一样，甚至不用显示窗口。
@@ -43,7 +45,7 @@ namespace DemoStrategy.窗口范例.窗口下单
        
         public override void OnResume()
         {
-            // The window is shown again on resume because OnStop disposes it.
+            // The window is shown again on resume; after a stop, OnStart makes a new one.
             PopupForm(f1);
         }
         /// <summary>
