@@ -62,6 +62,10 @@ namespace Tests
             var counts = new[] { 4, 4, 4, 5, 5, 4, 4, 4 };
             for (int i = 0; i < 8; i++)
                 Assert.Matches("^" + labels[i] + @"序列：(-?[\d,]+\.\d{3}  ){" + counts[i] + "} $", l[l.Length - 8 + i]);
+            // Early bars hold fewer than four waves, and at the end four troughs: what exists is printed.
+            var o = Run(If1404(90, i => 2150 + 10 * Math.Sin(i / 3.0)), "指标测试.KDJCross", "IF1404");
+            Assert.DoesNotContain("[error]", o);
+            Assert.Matches(@"^K波谷序列：(-?[\d,]+\.\d{3}  ){4} $", Lines(o)[Lines(o).Length - 4]);
         }
 
         [Fact]

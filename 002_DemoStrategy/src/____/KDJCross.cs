@@ -55,38 +55,38 @@ namespace DemoStrategy.指标测试
             CalcKDJ(this);
 
             Print("K波峰序列：");
-            // Reads the first four entries. Fewer than four recorded waves makes the index throw.
-            for (int i = 0; i < 4; i++)
+            // Reads the first four entries, or as many as there are.
+            for (int i = 0; i < 4 && i < kPeakList.Count; i++)
                 Print(kPeakList[i].ToString("N3") + "  ");
             PrintLine(" ");
             Print("J波峰序列：");
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < 4 && i < jPeakList.Count; i++)
                 Print(jPeakList[i].ToString("N3") + "  ");
             PrintLine(" ");
             Print("H波峰序列：");
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < 4 && i < highPeakList.Count; i++)
                 Print(highPeakList[i].ToString("N3") + "  ");
             PrintLine(" ");
             Print("r波峰序列：");
-            // Walks from the end of the list, i.e. the oldest waves, over five entries.
-            for (int i = realPeakList.Count - 1; i >= realPeakList.Count - 1 - 4; i--)
+            // Walks from the end of the list, i.e. the oldest waves, over up to five entries.
+            for (int i = realPeakList.Count - 1; i >= realPeakList.Count - 1 - 4 && i >= 0; i--)
                 Print(realPeakList[i].ToString("N3") + "  ");
             PrintLine(" ");
 
             Print("K波谷序列：");
-            for (int i = kThoughList.Count - 1; i >= kThoughList.Count - 1 - 4; i--)
+            for (int i = kThoughList.Count - 1; i >= kThoughList.Count - 1 - 4 && i >= 0; i--)
                 Print(kThoughList[i].ToString("N3") + "  ");
             PrintLine(" ");
             Print("J波谷序列：");
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < 4 && i < jThoughList.Count; i++)
                 Print(jThoughList[i].ToString("N3") + "  ");
             PrintLine(" ");
             Print("H波谷序列：");
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < 4 && i < lowThoughList.Count; i++)
                 Print(lowThoughList[i].ToString("N3") + "  ");
             PrintLine(" ");
             Print("r波谷序列：");
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < 4 && i < realThoughList.Count; i++)
                 Print(realThoughList[i].ToString("N3") + "  ");
             PrintLine(" ");
         }
