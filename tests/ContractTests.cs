@@ -73,7 +73,10 @@ namespace Tests
         {
             var days = Enumerable.Range(0, 31).Select(d => new DateTime(2014, 3, 1).AddDays(d).ToString("yyyyMMdd")).ToArray();
             var m = new Market().Ticks("600000.SSE", days, 2, i => i < 60 ? 9.5 + i % 3 * 0.01 : 12, tick: 0.01);
-            Assert.Equal(new DateTime(2014, 3, 31).ToOADate() + "\r\n" + Environment.NewLine, Run(m, "指标测试.测试BBBOLL", "600000.SSE", "--cycle", "day1"));
+            // Daily closes 9.51, 9.50, 9.52, ..., then 12: the 9.52 days and the last day close above the band.
+            var want = string.Concat(Enumerable.Range(0, 31).Where(d => d % 3 == 2 || d == 30).Select(d => new DateTime(2014, 3, 1).AddDays(d).ToOADate() + "\r\n"));
+            foreach (var cycle in new[] { "day1", "minute1" }) // the chart's own cycle does not matter
+                Assert.Equal(want + Environment.NewLine, Run(m, "指标测试.测试BBBOLL", "600000.SSE", "--cycle", cycle));
         }
 
         [Fact]

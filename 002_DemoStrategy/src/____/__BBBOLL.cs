@@ -19,9 +19,9 @@ namespace DemoStrategy.指标测试
 
             /// 在ev的数据上计算指标的上轨
             DataArray ua = FML(ev.DataProvider, "通道.BBIBOLL(10,3)[UPR]");
-            // Compares this strategy's close with ev's band element by element, position by
-            // position. gr is positive where the close is higher.
-            DataArray gr = C > ua;
+            // Compares ev's close with its band element by element. gr is positive where the close
+            // is higher.
+            DataArray gr = ev.C > ua;
             /// 判断两个数组每个对应的数值地关系。
 
             // 最后用一个字符串输出结果
@@ -29,7 +29,7 @@ namespace DemoStrategy.指标测试
             for (int i = 0; i < gr.Length; i++)
             {
                 if (gr[i] > 0)
-                    s+=DATE[i]+"\r\n";
+                    s+=ev.DATE[i]+"\r\n";
             }
             PrintLine(s);
         }
