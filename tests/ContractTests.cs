@@ -247,6 +247,8 @@ namespace Tests
             Assert.Contains("[trade] #1 IF1404", o);
             var v = (List<DataArray>)CustomLibrary.MyGlobalValue.GV["20140402"];
             Assert.Equal(new[] { 5, 5 }, v.Select(x => x.Length));
+            Run(If1404(5, i => 2150), "功能扩展.事件与指标关联", "IF1404", "--at", "09:15:00=start", "--at", "09:15:06=stop", "--at", "09:15:12=start");
+            Assert.Equal(new[] { 5, 5 }, ((List<DataArray>)CustomLibrary.MyGlobalValue.GV["20140402"]).Select(x => x.Length)); // stopped twice
         }
 
         [Fact]

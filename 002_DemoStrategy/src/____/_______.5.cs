@@ -26,6 +26,7 @@ namespace DemoStrategy.功能扩展
             //100周期均线
             DataArray ma100 = IndicatorBase.MA(base.C, 100);
             DataArray ma240 = IndicatorBase.MA(base.C, 240);
+            temp = new List<DataArray>();
             temp.Add(ma100);
             temp.Add(ma240);
 
