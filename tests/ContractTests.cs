@@ -127,9 +127,15 @@ namespace Tests
         }
 
         [Fact]
-        public void S34_CycleSetInCodeThenOnStartThrows()
+        public void S34_CycleSetInCodeToFiveMinutes()
         {
-            Assert.Equal("[error] OnStart: DivideByZeroException: Attempted to divide by zero.", Run(If1404(3, i => 2150), "功能测试.代码指定周期", "IF1404").Trim());
+            var m = If1404(3, i => 2150);
+            Assert.Equal("", Run(m, "功能测试.代码指定周期", "IF1404"));
+            Platform.Open(m.Dir, new StringWriter(), new StringReader(""));
+            var s = new DemoStrategy.功能测试.代码指定周期();
+            s.Bind("IF1404", new DataCycle());
+            s.OnStart();
+            Assert.Equal("Minute5", s.DataCycle.ToString());
         }
 
         [Fact]

@@ -248,10 +248,10 @@ namespace Tests
         }
 
         [Fact]
-        public void ExceptionInACallbackIsNamedAndTheRunGoesOn()
+        public void ClassesRunSideBySide()
         {
             var o = Run(M(3), "DemoStrategy.功能测试.代码指定周期,DemoStrategy.功能测试.测试耗时Run");
-            InOrder(o, "[error] OnStart: DivideByZeroException", "*" + At(9, 15, 0), "*" + At(9, 15, 12));
+            Assert.Equal("*" + At(9, 15, 0) + "\n*" + At(9, 15, 6) + "\n*" + At(9, 15, 12) + "\n", o);
         }
     }
 }

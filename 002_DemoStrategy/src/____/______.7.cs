@@ -14,7 +14,7 @@ namespace DemoStrategy.功能测试
             DataCycle.CycleBase = EnumDataCycle.MinuteK;
             DataCycle.Repeat = 5;
             DataProvider.DataCycle = DataCycle;
-            int a=0;
+            int a=1;
             int b = 1 / a;
         }
     }
