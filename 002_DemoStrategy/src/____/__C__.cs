@@ -9,7 +9,7 @@ namespace DemoStrategy.功能测试
         /// PlusLib.dll must be found next to the host process, or the first call throws.
         /// </summary>
         [DllImport(@"PlusLib.dll", EntryPoint = "test")]
-        public extern static void test(int N, double[] n, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 1)]double[] Z);
+        public extern static void test(int N, double[] n, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 0)]double[] Z);
 
         public static DataArray SUM_Plus(DataArray f)
         {
