@@ -40,9 +40,9 @@ namespace Tests
         {
             // 14:05 the user stops it, the 14:08 task starts it again, 15:00 the task stops it; the MAs cross after tick 240.
             var m = new Market().Ticks("IF1404", Day, 305, i => i < 240 ? 2200 - i * 0.2 : 2152 + (i - 240) * 2, 12, "14:00:00");
-            var o = m.RunWith("y\ny\n", "DemoStrategy.范例", "--symbol", "IF1404", "--at", "14:05:00=stop", "--at", "14:20:00=pause", "--at", "14:25:00=resume");
+            var o = m.RunWith("y\ny\n", "DemoStrategy.范例", "--symbol", "IF1404", "--param", "Qty=2", "--at", "14:05:00=stop", "--at", "14:20:00=pause", "--at", "14:25:00=resume");
             InOrder(o, "合约：CFFEX", "初始资金", "[timer]", "OnBarOpen", "IF1404:14:00:00.000:2200", "[user] stop", "策略结束", "合约：CFFEX",
-                "[user] pause", "[sound]", "[user] resume", "又开始运行了!", "这是第200个tick", "[dialog] 是否要开仓", "[order]", "策略结束");
+                "[user] pause", "[sound]", "[user] resume", "又开始运行了!", "这是第200个tick", "[dialog] 是否要开仓", "[order] #1 IF1404 Buy Open 2@", "策略结束");
             Assert.DoesNotContain("IF1404:14:06:00", o);
             Assert.DoesNotContain("IF1404:14:22:00", o);
             Assert.DoesNotContain("IF1404:15:00:00", o);

@@ -89,13 +89,13 @@ namespace DemoStrategy
             //2 开仓
             DataArray crossUp = CROSS(MA(C, 120), MA(C, 240));
             PrintLine(SYMBOL + ":" + SERVERTIME.ToString("HH:mm:ss.fff") + ":" + C.LASTVALUE);
-            // Each tick with a cross opens a confirmation dialog, and an order is placed only if
-            // the user accepts it. Qty is not used.
+            // Each tick with a cross opens a confirmation dialog, and an order for Qty lots is placed
+            // only if the user accepts it.
             if (crossUp.LASTVALUE > 0)
             {
                 if (ShowConfirmDialog("是否要开仓"))
                 {
-                    OpenBuy(ASKPRICE(1).LASTVALUE, 1, EnumOrderType.LimitPrice, EnumHedgeFlag.Speculation);
+                    OpenBuy(ASKPRICE(1).LASTVALUE, Qty, EnumOrderType.LimitPrice, EnumHedgeFlag.Speculation);
                 }
             }
 
