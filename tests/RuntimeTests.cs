@@ -74,9 +74,9 @@ namespace Tests
         [Fact]
         public void O10_TasksStartAndStopAgainAfterTheUserStopped()
         {
-            var o = Run(M(19, 10, "15:09:00"), "DemoStrategy.定时任务", "--at", "15:09:30=stop");
-            InOrder(o, "[order]", "Open 1@2150.2", "IF1404:15:09:20.000->2152", "[user] stop", "[order]", "Close 1@2151.8",
-                "[order]", "Open 1@2155.2", "IF1404:15:10:00.000->2156", "IF1404:15:10:50.000->2161", "[order]", "Close 1@2160.8");
+            var o = Run(M(19, 10, "15:09:00"), "DemoStrategy.定时任务", "--at", "15:09:30=stop", "--param", "Qty=2");
+            InOrder(o, "[order]", "Open 2@2150.2", "IF1404:15:09:20.000->2152", "[user] stop", "[order]", "Close 2@2151.8",
+                "[order]", "Open 2@2155.2", "IF1404:15:10:00.000->2156", "IF1404:15:10:50.000->2161", "[order]", "Close 2@2160.8");
             Assert.DoesNotContain("15:09:30.000", o);
             Assert.DoesNotContain("15:11:00.000", o);
         }

@@ -20,7 +20,7 @@ namespace DemoStrategy
         }
 
         /// <summary>
-        /// At 15:11:00 the strategy stops, and OnStop sells back the one lot bought at start.
+        /// At 15:11:00 the strategy stops, and OnStop sells back the Qty lots bought at start.
         /// </summary>
         [StrategyTask("15:11:00")]
         public void mytask2()
@@ -31,7 +31,7 @@ namespace DemoStrategy
         public override void OnStart()
         {
             // Buying at the best ask lets the order match straight away.
-            OpenBuy(ASKPRICE(1).LASTVALUE, 1);
+            OpenBuy(ASKPRICE(1).LASTVALUE, Qty);
         }
 
         public override void OnResume()
@@ -40,7 +40,7 @@ namespace DemoStrategy
 
         public override void OnStop()
         {
-            CloseSell(BIDPRICE(1).LASTVALUE, 1);
+            CloseSell(BIDPRICE(1).LASTVALUE, Qty);
         }
 
         public override void OnOrderRejected(Order order)
