@@ -46,10 +46,11 @@ namespace Tests
         [Fact]
         public void O12_DownCrossOpensShortAndReversesThenFlatAtClose()
         {
-            var o = Run(If(60, i => 2150 + 3 * Math.Sin(i / 4.0), "15:09:00"), "DemoStrategy.双均线策略");
-            Has(o, "快速均线下穿慢速均线,开空头仓位\n[order] #1 IF1404 Sell Open 1@2149.0739", "快速均线上穿慢速均线,平掉持有的空单,再开多头仓位",
-                "快速均线下穿慢速均线,平掉持有的多单,再开空头仓位\n[order] #4 IF1404 Sell Close", "***********\n收盘平仓\n[order] #10 IF1404 Buy Close 2@");
+            var o = Run(If(60, i => 2150 + 3 * Math.Sin(i / 4.0), "15:09:00"), "DemoStrategy.双均线策略", "--param", "Qty=2");
+            Has(o, "快速均线下穿慢速均线,开空头仓位\n[order] #1 IF1404 Sell Open 2@2149.0739", "快速均线上穿慢速均线,平掉持有的空单,再开多头仓位",
+                "快速均线下穿慢速均线,平掉持有的多单,再开空头仓位\n[order] #4 IF1404 Sell Close", "***********\n收盘平仓\n[order] #10 IF1404 Buy Close 4@");
             Assert.Equal(1, Count(o, "收盘平仓"));
+            Assert.DoesNotContain(" 1@", o);
         }
 
         [Fact]

@@ -57,8 +57,8 @@ namespace DemoStrategy
             DataArray cross = IndicatorBase.CROSS(maQuick, maSlow) - IndicatorBase.CROSS(maSlow, maQuick);
 
 
-            // CanOpen is true only before the first entry; after that, each cross closes one lot
-            // and opens one lot the other way.
+            // CanOpen is true only before the first entry; after that, each cross closes Qty lots
+            // and opens Qty lots the other way.
             if (CanOpen)
             {
                 if (cross.LASTVALUE > 0)
@@ -68,7 +68,7 @@ namespace DemoStrategy
                     // Pricing 3 ticks beyond the best quote helps the order fill even if the price
                     // moves.
                     double price = ASKPRICE(1).LASTVALUE + 3 * instrument.PriceTick;
-                    OpenBuy(price, 1);
+                    OpenBuy(price, Qty);
                     CanOpen = false;
                 }
                 else if (cross.LASTVALUE < 0)
@@ -77,7 +77,7 @@ namespace DemoStrategy
                     Print("***********");
                     Print("快速均线下穿慢速均线,开空头仓位");
                     double price = BIDPRICE(1).LASTVALUE - 3 *instrument.PriceTick;
-                    OpenSell(price, 1);
+                    OpenSell(price, Qty);
                     CanOpen = false;
                 }
                 return;
@@ -92,16 +92,16 @@ namespace DemoStrategy
                 double price = BIDPRICE(1).LASTVALUE - 3 * instrument.PriceTick;
                 // The close and the new open are sent together at the same price, and the open
                 // does not wait for the close to fill.
-                CloseSell(price, 1);
-                OpenSell(price, 1);
+                CloseSell(price, Qty);
+                OpenSell(price, Qty);
                 CanOpen = false;
             }
             else if (cross.LASTVALUE > 0)
             {
                 Print("快速均线上穿慢速均线,平掉持有的空单,再开多头仓位");
                 double price = ASKPRICE(1).LASTVALUE + 3 * instrument.PriceTick;
-                CloseBuy(price, 1);
-                OpenBuy(price, 1);
+                CloseBuy(price, Qty);
+                OpenBuy(price, Qty);
                 CanOpen = false;
             }
 
