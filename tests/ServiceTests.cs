@@ -25,9 +25,9 @@ namespace Tests
         [Fact]
         public void O20_CrossAsksThenBuysAtAsk()
         {
-            var o = Run(M(305, i => i < 240 ? 2200 - i * 0.2 : 2152 + (i - 240) * 2), "y\n", "DemoStrategy.人工确认下单");
+            var o = Run(M(305, i => i < 240 ? 2200 - i * 0.2 : 2152 + (i - 240) * 2), "y\n", "DemoStrategy.人工确认下单", "--param", "Qty=2");
             Assert.Equal(305, Count(o, "IF1404:"));
-            InOrder(o, "IF1404:" + new DateTime(2014, 4, 3, 9, 15, 0) + ":2200", "[dialog] 是否要开仓\n[order] #1 " + Buy + "1@2254.2", "IF1404:" + new DateTime(2014, 4, 3, 9, 45, 24) + ":2280");
+            InOrder(o, "IF1404:" + new DateTime(2014, 4, 3, 9, 15, 0) + ":2200", "[dialog] 是否要开仓\n[order] #1 " + Buy + "2@2254.2", "IF1404:" + new DateTime(2014, 4, 3, 9, 45, 24) + ":2280");
             Assert.Equal(1, Count(o, "[dialog]"));
         }
 

@@ -41,7 +41,7 @@ namespace DemoStrategy
                 // appearing again on a later tick.
                 if (ShowConfirmDialog("是否要开仓"))
                 {
-                    OpenBuy(ASKPRICE(1).LASTVALUE, 1);
+                    OpenBuy(ASKPRICE(1).LASTVALUE, Qty);
                 }
             }
         }
