@@ -67,6 +67,9 @@ namespace Tests
             var o = Run(Flat(6).File("account.csv", "UserID,BrokerID,InvestorID,InvestorName,Available\n1,1,1,a,100000\n"), "DemoStrategy.反手保证金不足");
             Has(o, "首次开仓信号激进打单，提交限价单委托，OpenCount=1", "发现开仓成交，成交手=1,立刻平仓！!\n[order] #2 IF1404 Sell Close 1@2149.6",
                 "同时反手开仓\n[order] #3 IF1404 Sell Open 1@2149.6", "[reject] #3 可用资金不足", "委托拒绝原因:可用资金不足", "[trade] #2 IF1404 Sell Close");
+            o = Run(Flat(20), "DemoStrategy.反手保证金不足");
+            Has(o, "[trade] #3 IF1404 Sell Open 1@");
+            Assert.Equal(3, Count(o, "[order]"));  // the reverse open's own fill reverses nothing
         }
 
         [Fact]

@@ -31,8 +31,8 @@ namespace DemoStrategy
         {
             Print("成交回报触发:" + trade.OffsetFlag + trade.Direction + trade.Volume + "手" + trade.InstrumentID);
 
-            // Only opening fills lead to a reversal; the closing fills it produces are ignored, so
-            // it does not loop.
+            // Only the first opening fill leads to a reversal: the reverse open raises OpenCount, so
+            // its own fill and the closing fills are ignored and it does not loop.
             if (trade.OffsetFlag == EnumOffsetFlagType.Open)
             {
                 if (OpenCount < 2)
@@ -48,6 +48,7 @@ namespace DemoStrategy
                     CloseSell(bidPrice, 1);
                     Print("同时反手开仓");
                     OpenSell(bidPrice, 1);
+                    OpenCount++;
                 }
             }
         }
