@@ -67,6 +67,7 @@ namespace DemoStrategy
 
         public override void OnResume()
         {
+            StartTimer(500, null);
             PrintLine("又开始运行了!");
         }
 
