@@ -52,8 +52,7 @@ namespace DemoStrategy
             double total= (委托回报时间-发出委托时间).TotalMilliseconds;
 
             string outs = count + "," + order.OrderSysID + "," + 发出委托时间.ToString() + "," + 委托回报时间.ToString() + "," +
-                total.ToString() + ",\r\n";
-            // The string already ends in "\r\n", so WriteLine leaves a blank line after each row.
+                total.ToString();
             outfile.WriteLine(outs);
             Print(outs);
             Print("收到委托回报:" + order.ToString());
