@@ -162,7 +162,7 @@ namespace Tests
         public void S30_StockOrdersRejectAboveLimitAndFill()
         {
             var o = new Market().Ticks("601098.SSE", Days, 6, i => 120, tick: 0.01).Run("DemoStrategy.功能测试.委托成交回报", "--symbol", "601098.SSE");
-            Has(o, "[order] #3 601098.SSE Buy Open 100@142 Limit", "OnOrderRejected委托回报:报单价格超出涨跌停板\n状态=Rejected", "成交回报:1\n601098.SSE当前Buy仓持仓=0100\n1   OnTrade   1");
+            Has(o, "[order] #3 601098.SSE Buy Open 100@142 Limit", "OnOrderRejected委托回报:报单价格超出涨跌停板\n状态=Rejected", "成交回报:1\n601098.SSE当前Buy仓持仓=100\n1   OnTrade   1");
             Assert.Equal(1, Count(o, "[reject]"));  // the order 10 below the ask rests
         }
 

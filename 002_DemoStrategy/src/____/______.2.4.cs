@@ -82,9 +82,7 @@ namespace DemoStrategy.功能测试
             List<Position> positionlist = GetPositionList(SYMBOL);
             for (int i = 0; i < positionlist.Count; i++)
             {
-                // The yesterday and today quantities are joined as strings, so 2 and 3 print as
-                // "23", not 5.
-                PrintLine(SYMBOL + "当前" + positionlist[i].PosiDirection + "仓持仓=" + positionlist[i].YdPosition + positionlist[i].TodayPosition);
+                PrintLine(SYMBOL + "当前" + positionlist[i].PosiDirection + "仓持仓=" + (positionlist[i].YdPosition + positionlist[i].TodayPosition));
             }
             PrintLine(trade.OrderRef + "   OnTrade   " + trade.OrderSysID);
         }
