@@ -51,10 +51,10 @@ namespace DemoStrategy.功能扩展
             else
             {
                 // Average entry price. Example: 2 lots at 100 and 1 at 103 give a cost of 303 and
-                // PosPrice 101.
-                double PosPrice = dPosCost / iPos;
-                iPos = iPos - trade.Volume;
-                dPosCost = dPosCost - PosPrice * trade.Volume;
+                // PosPrice 101. A close with no tracked lots (held before start) counts no profit.
+                double PosPrice = iPos > 0 ? dPosCost / iPos : trade.Price;
+                iPos = System.Math.Max(iPos - trade.Volume, 0);
+                dPosCost = PosPrice * iPos;
                 double fare = (INSTRUMENT.CloseRatioByVolume == 0) ? trade.Price * multiple * INSTRUMENT.CloseRatioByMoney : INSTRUMENT.CloseRatioByVolume;
                 CurrentCapital = CurrentCapital - fare;
                 double profit=0;
