@@ -121,8 +121,8 @@ namespace Tests
         [Fact]
         public void O19_FiveSecondTimerSetAtStartDroppedAtStop()
         {
-            var o = Run(M(5), "DemoStrategy.间隔时间任务");
-            InOrder(o, "[timer] mytask every 5000 ms", "[order] #1", "Open 1@2149.8", "IF1404:09:15:00.000->2150", "[timer] stopped", "Close 1@2153.8");
+            var o = Run(M(5), "DemoStrategy.间隔时间任务", "--param", "Qty=2");
+            InOrder(o, "[timer] mytask every 5000 ms", "[order] #1", "Open 2@2149.8", "IF1404:09:15:00.000->2150", "[timer] stopped", "Close 2@2153.8");
         }
 
         [Fact]
@@ -220,8 +220,8 @@ namespace Tests
         [Fact]
         public void S56_FiveSecondOnTimerSetAtStartDroppedAtStop()
         {
-            var o = Run(M(5), "DemoStrategy.功能扩展.间隔时间任务");
-            InOrder(o, "[timer] OnTimer every 5000 ms", "Open 1@2149.8", "IF1404:09:15:00.000->2150\n", "[timer] stopped", "Close 1@2153.8");
+            var o = Run(M(5), "DemoStrategy.功能扩展.间隔时间任务", "--param", "Qty=2");
+            InOrder(o, "[timer] OnTimer every 5000 ms", "Open 2@2149.8", "IF1404:09:15:00.000->2150\n", "[timer] stopped", "Close 2@2153.8");
         }
 
         [Fact]

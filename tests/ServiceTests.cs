@@ -34,7 +34,7 @@ namespace Tests
         [Fact]
         public void S60_DialogAtFifthTick()
         {
-            InOrder(Run(M(8), "y\n", "DemoStrategy.功能扩展.人工确认下单"), "[dialog] 是否要开仓\n[order] #1 " + Buy + "1@2154.2");
+            InOrder(Run(M(8), "y\n", "DemoStrategy.功能扩展.人工确认下单", "--param", "Qty=2"), "[dialog] 是否要开仓\n[order] #1 " + Buy + "2@2154.2");
         }
 
         [Fact]

@@ -12,14 +12,14 @@ namespace DemoStrategy
         int tradestatus = 0;
 
         /// <summary>
-        /// Status 1 means exactly two positions of one lot each for today, so they should be
+        /// Status 1 means exactly two positions of Qty lots each for today, so they should be
         /// closed; status 2 means nothing is open, so both sides should be opened.
         /// </summary>
         public void checkPositionList()
         {
             List<Position> PositionList = GetAllPositionList();
             // The check covers every instrument in the account, not just SYMBOL.
-            if (PositionList.Count == 2 && PositionList[0].TodayPosition == 1 && PositionList[1].TodayPosition == 1)
+            if (PositionList.Count == 2 && PositionList[0].TodayPosition == Qty && PositionList[1].TodayPosition == Qty)
             {
                 tradestatus = 1;
             }
@@ -40,15 +40,15 @@ namespace DemoStrategy
             {
                 // The buy is placed at the bid and the sell at the ask, so both wait in the queue
                 // as passive orders.
-                OpenBuy(BIDPRICE(1).LASTVALUE, 1);
-                OpenSell(ASKPRICE(1).LASTVALUE, 1);
+                OpenBuy(BIDPRICE(1).LASTVALUE, Qty);
+                OpenSell(ASKPRICE(1).LASTVALUE, Qty);
                 tradestatus = 0;
             }
 
             if (tradestatus == 1 )
             {
-                CloseBuy(BIDPRICE(1).LASTVALUE, 1);
-                CloseSell(ASKPRICE(1).LASTVALUE, 1);
+                CloseBuy(BIDPRICE(1).LASTVALUE, Qty);
+                CloseSell(ASKPRICE(1).LASTVALUE, Qty);
                 tradestatus = 0;
             }
 
@@ -59,7 +59,7 @@ namespace DemoStrategy
             // The task runs every 5 seconds; the buy at start means the account does not match
             // status 2 until it is closed again.
             StarTimer(5000, mytask);
-            OpenBuy(BIDPRICE(1).LASTVALUE, 1);
+            OpenBuy(BIDPRICE(1).LASTVALUE, Qty);
         }
 
         public override void OnResume()
@@ -68,7 +68,7 @@ namespace DemoStrategy
 
         public override void OnStop()
         {
-            CloseBuy(BIDPRICE(1).LASTVALUE, 1);
+            CloseBuy(BIDPRICE(1).LASTVALUE, Qty);
         }
 
         public override void OnOrderRejected(Order order)

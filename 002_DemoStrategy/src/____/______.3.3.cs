@@ -26,10 +26,10 @@ namespace DemoStrategy.功能扩展
         public void checkPositionList()
         {
             List<Position> pl = GetAllPositionList();
-            // Two positions of one lot each counts as fully hedged (status 1); both at zero, or no
+            // Two positions of Qty lots each counts as fully hedged (status 1); both at zero, or no
             // positions, counts as flat (status 2); anything else is status 0 and no orders are
             // sent.
-            if (pl.Count == 2 && pl[0].TodayPosition == 1 && pl[1].TodayPosition == 1)
+            if (pl.Count == 2 && pl[0].TodayPosition == Qty && pl[1].TodayPosition == Qty)
             {
                 tradestatus = 1;
             }
@@ -46,15 +46,15 @@ namespace DemoStrategy.功能扩展
 
         public override void OnTimer(object o)
         {
-            // Runs every 5000 ms: flat opens one long and one short lot, hedged closes both, and a
+            // Runs every 5000 ms: flat opens Qty long and Qty short lots, hedged closes both, and a
             // mixed state waits for the next timer.
             checkPositionList();
 
             //持平，开二单
             if (tradestatus == 2)
             {
-                OpenBuy(BIDPRICE(1).LASTVALUE, 1, EnumOrderType.LimitPrice,  EnumHedgeFlag.Speculation);
-                OpenSell(ASKPRICE(1).LASTVALUE ,1, EnumOrderType.LimitPrice, EnumHedgeFlag.Speculation);
+                OpenBuy(BIDPRICE(1).LASTVALUE, Qty, EnumOrderType.LimitPrice,  EnumHedgeFlag.Speculation);
+                OpenSell(ASKPRICE(1).LASTVALUE ,Qty, EnumOrderType.LimitPrice, EnumHedgeFlag.Speculation);
                 // Resetting to 0 keeps the close block below from also running on the same timer
                 // call.
                 tradestatus = 0;
@@ -63,9 +63,8 @@ namespace DemoStrategy.功能扩展
             //两单齐全，平二单
             if (tradestatus == 1) 
             {
-                // Qty is not used here; every order is a fixed single lot.
-                CloseBuy(BIDPRICE(1).LASTVALUE , 1, EnumOrderType.LimitPrice, EnumHedgeFlag.Speculation);
-                CloseSell(ASKPRICE(1).LASTVALUE , 1, EnumOrderType.LimitPrice, EnumHedgeFlag.Speculation);
+                CloseBuy(BIDPRICE(1).LASTVALUE , Qty, EnumOrderType.LimitPrice, EnumHedgeFlag.Speculation);
+                CloseSell(ASKPRICE(1).LASTVALUE , Qty, EnumOrderType.LimitPrice, EnumHedgeFlag.Speculation);
                  tradestatus= 0;
             
             }
@@ -76,9 +75,9 @@ namespace DemoStrategy.功能扩展
         public override void OnStart()
         {
             StartTimer(5000, null);
-            // A long lot is opened at start, so until a short one is added the timer sees a mixed
+            // A long position is opened at start, so until a short one is added the timer sees a mixed
             // state and does nothing.
-            OpenBuy(BIDPRICE(1).LASTVALUE, 1, EnumOrderType.LimitPrice, EnumHedgeFlag.Speculation);
+            OpenBuy(BIDPRICE(1).LASTVALUE, Qty, EnumOrderType.LimitPrice, EnumHedgeFlag.Speculation);
 
             //定时当前持仓，有两单，平二单，无仓（持空仓）开二单，有一单，则错误。
         }
@@ -89,7 +88,7 @@ namespace DemoStrategy.功能扩展
 
         public override void OnStop()
         {
-            CloseBuy(BIDPRICE(1).LASTVALUE, 1, EnumOrderType.LimitPrice, EnumHedgeFlag.Speculation);
+            CloseBuy(BIDPRICE(1).LASTVALUE, Qty, EnumOrderType.LimitPrice, EnumHedgeFlag.Speculation);
         }
 
         public override void OnOrderRejected(Order order)

@@ -35,8 +35,8 @@ namespace DemoStrategy.功能扩展
             {
                 if (ShowConfirmDialog("是否要开仓"))
                 {
-                    // Buys one lot at the best ask only after the user confirms in the dialog.
-                    OpenBuy(ASKPRICE(1).LASTVALUE, 1, EnumOrderType.LimitOrder, EnumHedgeFlag.Speculation);
+                    // Buys Qty lots at the best ask only after the user confirms in the dialog.
+                    OpenBuy(ASKPRICE(1).LASTVALUE, Qty, EnumOrderType.LimitOrder, EnumHedgeFlag.Speculation);
                 }
             }
         }
