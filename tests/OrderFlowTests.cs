@@ -143,6 +143,8 @@ namespace Tests
             var o = Run(m, "DemoStrategy.策略范例.钓鱼", "--param", "Adjust=30");
             Assert.Contains("[trade] #2 IF1404 Sell Open 1@2165.8\n[order] #3 IF1404 Buy Close 1@2166.2", o);
             Assert.Contains("[trade] #1 IF1404 Buy Open 1@2130.2\n[trade] #3 IF1404 Buy Close 1@2130.2\n[order] #4 IF1404 Sell Close 1@2129.8", o);
+            o = Run(m, "DemoStrategy.策略范例.钓鱼", "--at", "09:16:00=stop");  // the stop's cancels re-place no bait
+            Assert.Matches(@"^\[user\] stop\n(\[cancel\] #\d+ 已撤单\n){2}$", o.Substring(o.IndexOf("[user] stop")));
         }
 
         [Fact]

@@ -122,8 +122,9 @@ namespace DemoStrategy.策略范例
         {
             //策略结束之前把所有的未完成的单撤掉
             List<Order> symbolOrders = GetOrderList(SYMBOL, EnumOrderStatusType.NoTradeQueueing);
-            // Cancels here still reach OnCancelOrderSucceeded, which can re-place orders while
-            // Cancel is above 0.
+            // price back to 0 marks the bait as taken in: the cancels below re-place nothing, and
+            // the first tick after a new start lays the bait afresh.
+            price = 0;
             for (int i = 0; i < symbolOrders.Count; i++)
             {
                 CancelOrder(symbolOrders[i]);
@@ -140,7 +141,7 @@ namespace DemoStrategy.策略范例
         public override void OnCancelOrderSucceeded(Order order)
         {
             //撤单之后重新报单
-            if (Cancel > 0)
+            if (Cancel > 0 && price != 0)
             {
                 // Re-quotes the cancelled side only, at the current touch with the same distance.
                 if (order.OrderDirection == EnumDirectionType.BUY)
