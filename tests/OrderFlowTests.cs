@@ -193,6 +193,7 @@ namespace Tests
             Assert.Contains("重新追单", o);
             // stop: the resting order cancelled, the list empty, the position closed, then the last line
             Assert.Matches(@"^\[cancel\] #\d+ 已撤单\n\[order\] #\d+ IF1404 Sell Close 1@[\d.]+ Limit\n策略结束\n", o.Substring(o.LastIndexOf("[cancel]")));
+            Assert.EndsWith("策略结束", o.Trim());  // the stop's cancels are not chased again
         }
 
         /// <summary>Closing yesterday's lots must not mark today's position detail as closed.</summary>

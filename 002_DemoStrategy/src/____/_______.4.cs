@@ -54,15 +54,22 @@ namespace DemoStrategy.策略范例
         /// </summary>
         private ConcurrentDictionary<string, Trade> myTradeList = null;
 
+        /// <summary>
+        /// Set while stopping, so the cancels of the stop are not chased again.
+        /// </summary>
+        private bool stopping = false;
+
         public override void OnStart()
         {
             CreateChart("MAIN#基础.MA(120)#基础.MA(240)");
             PriceTick = INSTRUMENT.PriceTick;
             myTradeList = new ConcurrentDictionary<string, Trade>();
+            stopping = false;
         }
 
         public override void OnStop()
         {
+            stopping = true;
             CancelAllOrders(SYMBOL);
             // Waits until every order has left the unfilled list, so the close-all below does not
             // collide with orders still working; if one never settles this loop does not end.
@@ -270,11 +277,13 @@ namespace DemoStrategy.策略范例
 
         /// <summary>
         /// Any cancelled order, including one cancelled by the timeout above, is resent at the
-        /// current opposite price with its full original volume. The part already filled is not
-        /// subtracted.
+        /// current opposite price with its full original volume, except while stopping. The part
+        /// already filled is not subtracted.
         /// </summary>
         public override void OnCancelOrderSucceeded(Order order)
         {
+            if (stopping)
+                return;
             PrintLine("重新追单");
             if (order.OffsetFlag == EnumOffsetFlagType.Open)
             {
