@@ -15,8 +15,8 @@ namespace DemoStrategy.功能测试
         {
             // Priced three ticks above the last price so the order is likely to fill at once and
             // every timestamp gets set.
-            OpenBuy(C.LAST + INSTRUMENT.PriceTick*3, 1, EnumOrderType.Market, EnumHedgeFlag.Speculation);
             t1 = Now;
+            OpenBuy(C.LAST + INSTRUMENT.PriceTick*3, 1, EnumOrderType.Market, EnumHedgeFlag.Speculation);
         }
         public override void OnOrderReturn(Order order)
         {
