@@ -16,7 +16,7 @@ namespace DemoStrategy.功能扩展
         {
             // The limit is set 50 below the ask so the order stays unfilled and can be cancelled
             // later.
-            OpenBuy(ASKPRICE(1).LASTVALUE-50, 1, EnumOrderType.LimitOrder, EnumHedgeFlag.Speculation);
+            OpenBuy(ASKPRICE(1).LASTVALUE-50, Qty, EnumOrderType.LimitOrder, EnumHedgeFlag.Speculation);
         }
 
         public override void OnResume()
