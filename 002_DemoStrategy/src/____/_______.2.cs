@@ -15,7 +15,7 @@ namespace DemoStrategy.功能测试
             {
                 // Every tenth tick sends a buy priced ten below the best ask, so it is likely to
                 // rest unfilled.
-                OpenBuy(ASKPRICE(1).LAST - 10, 1, EnumOrderType.Market, EnumHedgeFlag.Speculation);
+                OpenBuy(ASKPRICE(1).LAST - 10, 1, EnumOrderType.LimitPrice, EnumHedgeFlag.Speculation);
             }
 
             
