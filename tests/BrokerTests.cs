@@ -201,10 +201,11 @@ namespace Tests
         }
 
         [Fact]
-        public void Rules_CancelOfAFilledOrderFails()
+        public void S10_FilledSellNotCancelledAtStop()
         {
             var o = Run(If(30, i => 2150 + i % 30), "DemoStrategy.功能测试.测试OnTick");
-            Has(o, "[trade] #1 IF1404 Sell Open 1@", "[cancel] #1 failed: AllTraded");
+            Has(o, "[trade] #1 IF1404 Sell Open 1@");
+            Assert.DoesNotContain("[cancel]", o);
         }
     }
 }

@@ -71,10 +71,11 @@ namespace DemoStrategy.功能测试
         public override void OnStop()
         {
             List<Order> list = GetOrderList(EnumOrderStatusType.PARTTRADEDQUEUEING);
-            // Cancels every order recorded in OnOrderReturn.
+            // Cancels the orders recorded in OnOrderReturn that are still queued.
             foreach (Order _ord in ls.Values)
             {
-                CancelOrder(_ord);
+                if (list.Exists(o => o.Key == _ord.Key))
+                    CancelOrder(_ord);
             }
         }
     }
