@@ -122,7 +122,7 @@ namespace Tests
         public void S16_QueuedOrderCancelledAtNextBar()
         {
             var o = Run(Flat(4), "DemoStrategy.功能测试.空策略");
-            Has(o, "[chart] create IF1404", "[order] #1 IF1404 Buy Open 1@2129.8 Market\n[cancel] #1 已撤单");
+            Has(o, "[chart] create IF1404", "[order] #1 IF1404 Buy Open 1@2129.8 Limit\n[cancel] #1 已撤单");
             Assert.Equal(1, Count(o, "[cancel]"));
         }
 

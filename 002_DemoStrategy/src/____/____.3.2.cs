@@ -24,7 +24,7 @@ namespace DemoStrategy.功能测试
             if (canopen)
             {
                 canopen = false;
-                OpenBuy(C.LAST-20, 1, EnumOrderType.Market, EnumHedgeFlag.Speculation);
+                OpenBuy(C.LAST-20, 1, EnumOrderType.LimitPrice, EnumHedgeFlag.Speculation);
             }
         }
 
