@@ -16,21 +16,19 @@ namespace 扩展微指标
         public override IndicatorPackage Run(IDataProvider DP)
         {
             DataProvider = DP;
-            DataArray atemp = REF(C,1);
-            DataArray btemp = REF(O, 1);
             // Candle open is the average of the previous bar's open and close. The first bar has
             // no previous bar.
-            DataArray HAOpen = (btemp+atemp) / 2 ;
+            DataArray HAOpen = (REF(O, 1) + REF(C, 1)) / 2 ;
             // Candle close is the mean of OHLC. This array also carries the O, H and L sub-series
             // for candle rendering.
-            DataArray HACmopat = (H + L + O + C) / 4;
-            DataArray HAHigh = MAX(H, HAOpen, HACmopat);
-            DataArray HALow = MIN(L, HAOpen, HACmopat);
-            HACmopat["O"] = HAOpen.Data;
-            HACmopat["H"] = HAHigh.Data;
-            HACmopat["L"] = HALow.Data;
-            HACmopat.RenderType = FormulaRenderType.Candle;
-            return new IndicatorPackage(new DataArray[] {  HACmopat }, "");
+            DataArray HAClose = (H + L + O + C) / 4;
+            DataArray HAHigh = MAX(H, HAOpen, HAClose);
+            DataArray HALow = MIN(L, HAOpen, HAClose);
+            HAClose["O"] = HAOpen.Data;
+            HAClose["H"] = HAHigh.Data;
+            HAClose["L"] = HALow.Data;
+            HAClose.RenderType = FormulaRenderType.Candle;
+            return new IndicatorPackage(new DataArray[] {  HAClose }, "");
         }
 
         public override string LongName

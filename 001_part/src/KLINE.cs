@@ -26,10 +26,10 @@ namespace 扩展微指标
             
             // Each field is fetched through formula text BASEDATA(id,FIELD), with the id inserted
             // verbatim into the formula.
-            DataArray CLOSE = (DataArray)new DataArray(FML(INSTRUMENTID, "BASEDATA("+INSTRUMENTID+",CLOSE)")).Data;
-            DataArray OPEN = (DataArray)new DataArray(FML(INSTRUMENTID, "BASEDATA(" + INSTRUMENTID + ",OPEN)")).Data;
-            DataArray HIGH = (DataArray)new DataArray(FML(INSTRUMENTID, "BASEDATA(" + INSTRUMENTID + ",HIGH)")).Data;
-            DataArray LOW = (DataArray)new DataArray(FML(INSTRUMENTID, "BASEDATA(" + INSTRUMENTID + ",LOW)")).Data;
+            DataArray CLOSE = new DataArray(FML(INSTRUMENTID, "BASEDATA("+INSTRUMENTID+",CLOSE)")).Data;
+            DataArray OPEN = new DataArray(FML(INSTRUMENTID, "BASEDATA(" + INSTRUMENTID + ",OPEN)")).Data;
+            DataArray HIGH = new DataArray(FML(INSTRUMENTID, "BASEDATA(" + INSTRUMENTID + ",HIGH)")).Data;
+            DataArray LOW = new DataArray(FML(INSTRUMENTID, "BASEDATA(" + INSTRUMENTID + ",LOW)")).Data;
             // A single candle series carries close as its main values, with O, H and L attached as
             // named sub-series.
             DataArray hl = new DataArray(CLOSE);

@@ -20,13 +20,13 @@ namespace 扩展微指标
             // With N bars or fewer, the output is the constant 0.
             if (base.CLOSE.Length > N)
             {
-                DataArray CLOSE = (DataArray)new DataArray(this.CLOSE, (int)N);
-                DataArray Mom10_Temp = CLOSE - REF(CLOSE, (int)N);
+                DataArray CLOSE = new DataArray(this.CLOSE, (int)N);
+                DataArray MomN_Temp = CLOSE - REF(CLOSE, (int)N);
                 DataArray ERTemp = ABS(CLOSE - REF(CLOSE, 1));
                 DataArray ERTemp2 = SUM(ERTemp, (int)N);
                 // Efficiency ratio: the absolute N-bar change divided by the sum of N absolute
                 // one-bar changes, giving a value from 0 to 1.
-                DataArray ER = ABS(Mom10_Temp / ERTemp2);
+                DataArray ER = ABS(MomN_Temp / ERTemp2);
                 // ER = 1 gives about 0.667, squared 0.444; ER = 0 gives about 0.0645, squared
                 // 0.0042. Trending prices therefore pull the line much harder.
                 DataArray SCTemp = ER * 0.6021505376344085 + 0.06451612903225806;

@@ -33,26 +33,26 @@ namespace 扩展微指标.套利
             cdp.LoadHisData(Global.DataPath, cdp.DataCycle, Int32.MaxValue);
 
             DataArray day1 = new DataArray(cdp["DATE"]);
-            DataArray bidprice1_1 = new DataArray(cdp["ASKPRICE1"]);//正套为远期月卖价
+            DataArray askprice1_1 = new DataArray(cdp["ASKPRICE1"]);//正套为远期月卖价
             DataArray day0 = new DataArray(DataProvider["DATE"]);
-            DataArray askprice1_0 = new DataArray(DataProvider["BIDPRICE1"]);//正套为当月买价
+            DataArray bidprice1_0 = new DataArray(DataProvider["BIDPRICE1"]);//正套为当月买价
            
             // The shorter series is rebuilt against the longer series' dates, longer date column
             // first, so the subtraction pairs quotes by time. Equal lengths are left unchanged.
-            if (bidprice1_1.Length > askprice1_0.Length)
+            if (askprice1_1.Length > bidprice1_0.Length)
             {
-                askprice1_0 = new DataArray(AdjustDateTime(day1.Data, day0.Data, askprice1_0.Data));
+                bidprice1_0 = new DataArray(AdjustDateTime(day1.Data, day0.Data, bidprice1_0.Data));
             }
             else
             {
-                if (bidprice1_1.Length < askprice1_0.Length)
+                if (askprice1_1.Length < bidprice1_0.Length)
                 {
-                    bidprice1_1 = new DataArray(AdjustDateTime(day0.Data, day1.Data, bidprice1_1.Data));
+                    askprice1_1 = new DataArray(AdjustDateTime(day0.Data, day1.Data, askprice1_1.Data));
                 }
             }
             // This is far-month ASKPRICE1 minus current BIDPRICE1, the opposite pairing of quotes
             // to SHBL_SPREAD.
-            DataArray BHSL_SPREAD = bidprice1_1 - askprice1_0;
+            DataArray BHSL_SPREAD = askprice1_1 - bidprice1_0;
             BHSL_SPREAD.Name = "BHSL_SPREAD";
             DataArray AVERAGE = IndicatorBase.AVERAGE(BHSL_SPREAD);
             AVERAGE.Name = "AVG";

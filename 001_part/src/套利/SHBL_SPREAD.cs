@@ -35,27 +35,27 @@ namespace 扩展微指标.套利
             cdp.LoadHisData(Global.DataPath, cdp.DataCycle, Int32.MaxValue);
 
             DataArray day1 = new DataArray(cdp["DATE"]);
-            DataArray askprice1_1 = new DataArray(cdp["BIDPRICE1"]);//正套为远期月卖价
+            DataArray bidprice1_1 = new DataArray(cdp["BIDPRICE1"]);//正套为远期月卖价
             DataArray day0 = new DataArray(DataProvider["DATE"]);
-            DataArray bidprice1_0 = new DataArray(DataProvider["ASKPRICE1"]);//正套为当月买价
+            DataArray askprice1_0 = new DataArray(DataProvider["ASKPRICE1"]);//正套为当月买价
 
             day1.ValueTextMode = ValueTextMode.ShowDate;
             // The shorter price series is rebuilt against the longer series' dates, longer date
             // column first, so the subtraction below pairs quotes by time. If the lengths are
             // equal, neither series is changed.
-            if (askprice1_1.Length > bidprice1_0.Length)
+            if (bidprice1_1.Length > askprice1_0.Length)
             {
-                bidprice1_0 = new DataArray(AdjustDateTime(day1.Data, day0.Data, bidprice1_0.Data));
+                askprice1_0 = new DataArray(AdjustDateTime(day1.Data, day0.Data, askprice1_0.Data));
             }
             else
             {
-                if (askprice1_1.Length < bidprice1_0.Length)
+                if (bidprice1_1.Length < askprice1_0.Length)
                 {
-                    askprice1_1 = new DataArray(AdjustDateTime(day0.Data, day1.Data, askprice1_1.Data));
+                    bidprice1_1 = new DataArray(AdjustDateTime(day0.Data, day1.Data, bidprice1_1.Data));
                 }
             }
             // This is far-month BIDPRICE1 minus current ASKPRICE1.
-            DataArray SHBL_SPREAD = askprice1_1 - bidprice1_0;
+            DataArray SHBL_SPREAD = bidprice1_1 - askprice1_0;
             SHBL_SPREAD.Name = "SHBL_SPREAD";
             DataArray AVERAGE = IndicatorBase.AVERAGE(SHBL_SPREAD);
             AVERAGE.Name = "AVG";

@@ -62,26 +62,24 @@ namespace 扩展微指标.套利
                 (this.DataProvider as CommonDataProvider).LoadHisData(Global.DataPath, this.DataProvider.DataCycle, 2000);
                 isLoadHis = true;
             }
-            // Despite the names, the recent arrays come from cdp, the contract named by the
-            // FORWARD parameter, and the forward arrays come from the chart's own provider.
-            recentDate = new DataArray(cdp["DATE"]);                                      //拿到近期合约从开始以来的日期数据
-            recentClose = new DataArray(cdp["CLOSE"]);                                    //拿到近期合约从开始以来的收盘价
-            forwardDate = new DataArray(this.DataProvider["DATE"]);
-            forwardClose = new DataArray(this.DataProvider["CLOSE"]);
+            forwardDate = new DataArray(cdp["DATE"]);                                     //拿到远期合约从开始以来的日期数据
+            forwardClose = new DataArray(cdp["CLOSE"]);                                   //拿到远期合约从开始以来的收盘价
+            recentDate = new DataArray(this.DataProvider["DATE"]);
+            recentClose = new DataArray(this.DataProvider["CLOSE"]);
             // Only the shorter close series is realigned, onto the dates of the longer one, so the
             // subtraction below pairs bars of equal count; when the lengths already match, no date
             // alignment is done.
-            if (forwardClose.Length > recentClose.Length)
-            {
-                recentClose = new DataArray(AdjustDateTime(forwardDate.Data, recentDate.Data, recentClose.Data));
-            }
-            else if (forwardClose.Length < recentClose.Length)
+            if (recentClose.Length > forwardClose.Length)
             {
                 forwardClose = new DataArray(AdjustDateTime(recentDate.Data, forwardDate.Data, forwardClose.Data));
             }
+            else if (recentClose.Length < forwardClose.Length)
+            {
+                recentClose = new DataArray(AdjustDateTime(forwardDate.Data, recentDate.Data, recentClose.Data));
+            }
             // Element-wise difference: with a chart close of 2510 and a cdp close of 2500 on the
             // same bar, the spread is 10.
-            spreadClose = forwardClose - recentClose;
+            spreadClose = recentClose - forwardClose;
             HiPerfTimer.Stop();
             // Timer spans the whole full recomputation, so the printed duration can be set against
             // the incremental version.
