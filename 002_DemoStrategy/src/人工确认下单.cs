@@ -32,10 +32,10 @@ namespace DemoStrategy
         {
             // The crossover compares a 120-tick and a 240-tick average of C; a positive last value
             // is taken as the fast line crossing above the slow one.
-            DataArray maQuick = IndicatorBase.CROSS(IndicatorBase.MA(C, 120), IndicatorBase.MA(C, 240));
+            DataArray cross = IndicatorBase.CROSS(IndicatorBase.MA(C, 120), IndicatorBase.MA(C, 240));
 
             Print(SYMBOL + ":" + SERVERTIME + ":" + C.LASTVALUE);
-            if (maQuick.LASTVALUE > 0)
+            if (cross.LASTVALUE > 0)
             {
                 // The order goes out only if the user confirms, and nothing stops the dialog
                 // appearing again on a later tick.

@@ -28,8 +28,8 @@ namespace DemoStrategy
         {
             // The flattening time is 20 seconds before 15:15:00 on the trading day, which is
             // 15:14:40.
-            DateTime BegTime = new DateTime(Year, Month, Day, 15, 15, 0);
-            CloseTime = BegTime.AddSeconds(-20);
+            DateTime endTime = new DateTime(Year, Month, Day, 15, 15, 0);
+            CloseTime = endTime.AddSeconds(-20);
             instrument = GetInstrument(SYMBOL);
         }
 

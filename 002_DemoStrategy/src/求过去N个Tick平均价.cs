@@ -17,12 +17,12 @@ namespace DemoStrategy
            if (close.Length < AvgN) Print("tick长度不够10");
            else
            {
-               double avg = 0;
+               double sum = 0;
                // The loop sums the last AvgN values from newest to oldest; with AvgN 10 and 100
                // ticks it reads indexes 99 down to 90.
                for (int i = 0; i < AvgN; i++ )
-                   avg += close[close.Length-1-i];
-               Print((avg / AvgN).ToString());
+                   sum += close[close.Length-1-i];
+               Print((sum / AvgN).ToString());
            }
         }
 	}

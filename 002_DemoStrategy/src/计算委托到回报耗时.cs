@@ -30,12 +30,12 @@ namespace DemoStrategy
 
             // Pricing 50 below the ask keeps the order from filling, so its return can be timed
             // without a trade.
-            double askPrice = ASKPRICE(1).LASTVALUE-50;
+            double price = ASKPRICE(1).LASTVALUE-50;
             count++;
             // The time is taken before OpenBuy so that the measured span includes the submission
             // call.
             发出委托时间 = DateTime.Now;
-            OpenBuy(askPrice, 1);
+            OpenBuy(price, 1);
             Print("发出委托时间=" + 发出委托时间.ToString());
         }
 
