@@ -12,9 +12,9 @@ namespace DemoStrategy.功能测试
     {
         public override void OnStart()
         {
-            DateTime str = DateTime.Now;
+            DateTime startTime = DateTime.Now;
             // Starts a 1 ms timer and passes the start time as the object that OnTimer prints.
-            StartTimer(1, str);
+            StartTimer(1, startTime);
         }
         public override void OnPause()
         {

@@ -6,7 +6,7 @@ namespace DemoStrategy.功能测试
 {
     public class 开仓平仓 : EventStrategyBase
     {
-        int OpenCount = 0;
+        int TickCount = 0;
         bool IsTraded = false;
         int requestID = 0;
         public override void OnStart()
@@ -36,13 +36,13 @@ namespace DemoStrategy.功能测试
 
         public override void OnTick(TickData td)
         {
-            OpenCount++;
+            TickCount++;
         }
 
         public override void OnBarOpen(TickData td)
         {
             // Prints how many ticks have arrived since start, once per new bar.
-            Print(OpenCount);
+            Print(TickCount);
         }
 
 

@@ -14,10 +14,10 @@ namespace DemoStrategy.功能测试
         /// <summary>
         /// Counts ticks received. OnStart resets it, so each run starts from zero.
         /// </summary>
-        int OpenCount = 0;
+        int TickCount = 0;
         public override void OnStart()
         {
-            OpenCount = 0;
+            TickCount = 0;
         }
 
         public override void OnStop()
@@ -30,9 +30,9 @@ namespace DemoStrategy.功能测试
         }
         public override void OnTick(TickData td)
         {
-            OpenCount++;
+            TickCount++;
             // Sends one buy order on every 60th tick, e.g. on ticks 60, 120 and 180.
-            if (OpenCount % 60 == 0)
+            if (TickCount % 60 == 0)
             {
                 // A limit buy at the best ask price can match the current offer at once.
                 double askPrice = ASKPRICE(1).LASTVALUE;
@@ -47,8 +47,8 @@ namespace DemoStrategy.功能测试
             string oref = trade.OrderRef;   // 针对开仓由于只发出一个委托，委托后形成成交，二者的OrderRef相同。OrderID为系统内部的编号
             // The trade is matched back to its order through OrderSysID, the second level of
             // correspondence after OrderRef.
-            Order lo = GetOrderByOrderSysID(trade.OrderSysID);
-            PrintLine("Order的OrderRef：" + lo.OrderRef + ",Trade的OrderRef:" + oref + ",Order的OrderSysID：" + lo.OrderSysID + ",Trade的OrderSysID:" + trade.OrderSysID + ",Trade的ExchangeID:" + trade.ExchangeID);
+            Order order = GetOrderByOrderSysID(trade.OrderSysID);
+            PrintLine("Order的OrderRef：" + order.OrderRef + ",Trade的OrderRef:" + oref + ",Order的OrderSysID：" + order.OrderSysID + ",Trade的OrderSysID:" + trade.OrderSysID + ",Trade的ExchangeID:" + trade.ExchangeID);
 
         }
     }

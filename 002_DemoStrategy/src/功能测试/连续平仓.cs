@@ -7,7 +7,7 @@ namespace DemoStrategy.功能测试
 {
     public class 连续平仓 : EventStrategyBase
     {
-        int OpenCount = 0;
+        int TickCount = 0;
         bool IsTraded = false;
         int requestID = 0;
 
@@ -15,7 +15,7 @@ namespace DemoStrategy.功能测试
         {
             // The fields are reset in OnStart so a restart does not carry counts from an earlier
             // run.
-            OpenCount = 0;
+            TickCount = 0;
             requestID = 0;
             IsTraded = false;
 
@@ -33,29 +33,29 @@ namespace DemoStrategy.功能测试
         }
         public override void OnTick(TickData td)
         {
-            PrintLine(OpenCount);
-            OpenCount++;
+            PrintLine(TickCount);
+            TickCount++;
 
             // Every 50 ticks one lot is bought at the best ask.
-            if (OpenCount % 50 == 0)
+            if (TickCount % 50 == 0)
             {
-                double bidprice = ASKPRICE(1).LASTVALUE;
+                double askprice = ASKPRICE(1).LASTVALUE;
                 PrintLine("现在开仓");
-                OpenBuy(bidprice, 1, EnumOrderType.Market, EnumHedgeFlag.Speculation);
+                OpenBuy(askprice, 1, EnumOrderType.Market, EnumHedgeFlag.Speculation);
             }
 
             // Closes only after a fill and on a multiple of 60 ticks; the two ticks coincide every
             // 300.
-            if (IsTraded && OpenCount % 60 == 0)
+            if (IsTraded && TickCount % 60 == 0)
             {
                 // The flag is cleared before closing so one fill allows only one close round.
                 IsTraded = false;
-                double askprice = BIDPRICE(1).LASTVALUE;
+                double bidprice = BIDPRICE(1).LASTVALUE;
                 PrintLine("现在平仓");
-                CloseSell(askprice, 1, EnumOrderType.Market, EnumHedgeFlag.Speculation);
+                CloseSell(bidprice, 1, EnumOrderType.Market, EnumHedgeFlag.Speculation);
                 // Two lots are closed while fills open one lot each, so the second close can fail
                 // for want of position.
-                CloseSell(askprice, 1, EnumOrderType.Market, EnumHedgeFlag.Speculation);
+                CloseSell(bidprice, 1, EnumOrderType.Market, EnumHedgeFlag.Speculation);
             }
         }
 

@@ -7,7 +7,7 @@ namespace DemoStrategy.证券测试
 {
     public class StockTest : EventStrategyBase
     {
-        int OpenCount = 0;
+        int TickCount = 0;
         Boolean IsTraded = false;
         int requestID = 0;
 
@@ -46,11 +46,11 @@ namespace DemoStrategy.证券测试
         /// <param name="td">数据包</param>
         public override void OnTick(TickData td)
         {
-            OpenCount++;
+            TickCount++;
 
             // Each step runs once, on the tick where the counter hits its exact value; the counter
             // never resets, so later ticks do nothing.
-            if (OpenCount == 20)
+            if (TickCount == 20)
             {
                 //{ 做多 }
                 double pa = ASKPRICE(1).LASTVALUE - 1;
@@ -59,14 +59,14 @@ namespace DemoStrategy.证券测试
                 // overwrite it.
                 requestID = Buy(pa, 200);
             }
-            if (OpenCount == 40)
+            if (TickCount == 40)
             {
                 //{:在第40个ticker处，撤单。}
                 Order od = GetOrderByRequestID(requestID);
                 PrintLine("现在撤单");
                 CancelOrder(od);
             }
-            if (OpenCount == 60)
+            if (TickCount == 60)
             {
                 //{ 做多 }
                 double pa = ASKPRICE(1).LASTVALUE;
@@ -75,7 +75,7 @@ namespace DemoStrategy.证券测试
             }
             // The sell runs only if a fill was reported before tick 80; if not, it never runs,
             // since the count passes 80 only once.
-            if (IsTraded && OpenCount == 80)
+            if (IsTraded && TickCount == 80)
             {
                 IsTraded = false;
                 //{:第80个ticker处，卖出}
