@@ -11,7 +11,7 @@ namespace DemoStrategy.功能扩展
     public class 事件与指标关联 : EventStrategyBase
     {
         int i;
-        List<DataArray> temp = new List<DataArray>();
+        List<DataArray> maList = new List<DataArray>();
         public override void OnTick(TickData td)
         {
             // i only goes from 0 to 1, so just the first tick opens a position.
@@ -26,13 +26,13 @@ namespace DemoStrategy.功能扩展
             //100周期均线
             DataArray ma100 = IndicatorBase.MA(base.C, 100);
             DataArray ma240 = IndicatorBase.MA(base.C, 240);
-            temp = new List<DataArray>();
-            temp.Add(ma100);
-            temp.Add(ma240);
+            maList = new List<DataArray>();
+            maList.Add(ma100);
+            maList.Add(ma240);
 
             // Key is the trading day as yyyyMMdd, so a second stop on the same day replaces the
             // earlier entry; the stored list holds ma100 then ma240.
-            MyGlobalValue.GV[this.TRADEDAY.ToString("yyyyMMdd")] = temp;
+            MyGlobalValue.GV[this.TRADEDAY.ToString("yyyyMMdd")] = maList;
         }
     }
 }

@@ -86,11 +86,11 @@ namespace DemoStrategy.功能扩展
             // Each capital point becomes a return on the initial capital. Example: 1010000 against
             // 1000000 gives 0.01.
             DataArray d1 = (a - InitCapital) / InitCapital;
-            double? stdev = Statistics.StandardDeviation(d1.Data);
+            double stdev = Statistics.StandardDeviation(d1.Data);
             // A zero spread returns NaN instead of dividing.
             if (stdev != 0)
             {
-                return (CurrentCapital - InitCapital) / InitCapital / (double)stdev;
+                return (CurrentCapital - InitCapital) / InitCapital / stdev;
             }
             else
             {

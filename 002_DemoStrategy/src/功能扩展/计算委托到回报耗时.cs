@@ -44,7 +44,7 @@ namespace DemoStrategy.功能扩展
             委托回报时间 = DateTime.Now;
             // The delay is measured from the single send time, so every reply in the run is timed
             // against that one order.
-            double eplased =( 委托回报时间 - 发出委托时间).TotalMilliseconds;           
+            double elapsed =( 委托回报时间 - 发出委托时间).TotalMilliseconds;           
             //委托回报委托
             string msg;
             // Rows hold the order number, the system order ID, the send time, the reply time and
@@ -52,7 +52,7 @@ namespace DemoStrategy.功能扩展
             msg = count + ","
                 + order.OrderSysID + ","
                 + 发出委托时间.ToString() + "," + 委托回报时间.ToString()
-                + "," + eplased.ToString() + ",\r\n";
+                + "," + elapsed.ToString() + ",\r\n";
 
             outfile.WriteLine(msg);
             PrintLine(msg);
@@ -65,13 +65,13 @@ namespace DemoStrategy.功能扩展
         {
             // Rejections are logged in the same row format as returns.
             委托回报时间 = DateTime.Now;
-            double eplased = (委托回报时间 - 发出委托时间).TotalMilliseconds;
+            double elapsed = (委托回报时间 - 发出委托时间).TotalMilliseconds;
             //委托回报委托
             string msg;
             msg = count + ","
                 + order.OrderSysID + ","
                 + 发出委托时间.ToString() + "," + 委托回报时间.ToString()
-                + "," + eplased.ToString() + ",\r\n";
+                + "," + elapsed.ToString() + ",\r\n";
             outfile.WriteLine(msg);
             PrintLine(msg);
 

@@ -22,9 +22,9 @@ namespace DemoStrategy.画线范例
             // Nothing is drawn while no trade line with that name exists.
             if (line != null)
             {
-                double hh = line.GetLastY();
+                double lastY = line.GetLastY();
                 // Marks the line's last Y value at the last bar's date with a round cross.
-                DrawImage(LASTDOUBLEDATE, hh, EnumDrawImageType.roundcross);
+                DrawImage(LASTDOUBLEDATE, lastY, EnumDrawImageType.roundcross);
             }
         }
     }
