@@ -142,8 +142,8 @@ namespace DemoStrategy.策略范例
            foreach (var trade in tempTradeList.Values)
            {
                double curPrice = C.LASTDATA;
-               DateTime insertTime = ConvertToDateTime(trade.TradeDate, trade.TradeTime);
-               double delayTime = (SERVERTIME - insertTime).TotalSeconds;
+               DateTime tradeTime = ConvertToDateTime(trade.TradeDate, trade.TradeTime);
+               double delayTime = (SERVERTIME - tradeTime).TotalSeconds;
                if (trade.Direction == EnumDirectionType.Buy)//看多开仓队列，止损平仓
                {
                    // For a long, trade.Price is raised to the current price whenever the gain
@@ -179,7 +179,7 @@ namespace DemoStrategy.策略范例
                    {
                        if (!signList.Contains(trade.TradeID))
                        {
-                           PrintLine("多单时间止损，成交时间：" + insertTime + ",当前时间:" + SERVERTIME);
+                           PrintLine("多单时间止损，成交时间：" + tradeTime + ",当前时间:" + SERVERTIME);
                            signList.Add(trade.TradeID);
                            if (trade.ExchangeID == EnumExchange.SHFE)
                            {
@@ -224,7 +224,7 @@ namespace DemoStrategy.策略范例
                    {
                        if (!signList.Contains(trade.TradeID))
                        {
-                           PrintLine("空单时间止损，成交时间：" + insertTime + ",当前时间:" + SERVERTIME);
+                           PrintLine("空单时间止损，成交时间：" + tradeTime + ",当前时间:" + SERVERTIME);
                            signList.Add(trade.TradeID);
                            if (trade.ExchangeID == EnumExchange.SHFE)
                            {
