@@ -23,10 +23,10 @@ namespace DemoStrategy.指标测试
         private List<Double> jPeakList = new List<Double>();
         private List<Double> highPeakList = new List<Double>();
         private List<Double> realPeakList = new List<double>();
-        private List<Double> kThoughList = new List<Double>();
-        private List<Double> jThoughList = new List<Double>();
-        private List<Double> lowThoughList = new List<Double>();
-        private List<Double> realThoughList = new List<double>();
+        private List<Double> kTroughList = new List<Double>();
+        private List<Double> jTroughList = new List<Double>();
+        private List<Double> lowTroughList = new List<Double>();
+        private List<Double> realTroughList = new List<double>();
 
         private EventStrategyBase evmin1 = null;
 
@@ -74,20 +74,20 @@ namespace DemoStrategy.指标测试
             PrintLine(" ");
 
             Print("K波谷序列：");
-            for (int i = kThoughList.Count - 1; i >= kThoughList.Count - 1 - 4 && i >= 0; i--)
-                Print(kThoughList[i].ToString("N3") + "  ");
+            for (int i = kTroughList.Count - 1; i >= kTroughList.Count - 1 - 4 && i >= 0; i--)
+                Print(kTroughList[i].ToString("N3") + "  ");
             PrintLine(" ");
             Print("J波谷序列：");
-            for (int i = 0; i < 4 && i < jThoughList.Count; i++)
-                Print(jThoughList[i].ToString("N3") + "  ");
+            for (int i = 0; i < 4 && i < jTroughList.Count; i++)
+                Print(jTroughList[i].ToString("N3") + "  ");
             PrintLine(" ");
             Print("H波谷序列：");
-            for (int i = 0; i < 4 && i < lowThoughList.Count; i++)
-                Print(lowThoughList[i].ToString("N3") + "  ");
+            for (int i = 0; i < 4 && i < lowTroughList.Count; i++)
+                Print(lowTroughList[i].ToString("N3") + "  ");
             PrintLine(" ");
             Print("r波谷序列：");
-            for (int i = 0; i < 4 && i < realThoughList.Count; i++)
-                Print(realThoughList[i].ToString("N3") + "  ");
+            for (int i = 0; i < 4 && i < realTroughList.Count; i++)
+                Print(realTroughList[i].ToString("N3") + "  ");
             PrintLine(" ");
         }
 
@@ -114,7 +114,7 @@ namespace DemoStrategy.指标测试
             Double peakJ = Double.NaN;
             Double peakH = Double.NaN;
 
-            Double thoughL = Double.NaN;
+            Double troughL = Double.NaN;
 
             Double peakR = Double.NaN;
 
@@ -152,7 +152,7 @@ namespace DemoStrategy.指标测试
                     peakJ = Double.MaxValue;
                     peakH = Double.MaxValue;
 
-                    thoughL = Double.MaxValue;
+                    troughL = Double.MaxValue;
 
                     peakR = Double.MaxValue;
                 }
@@ -162,19 +162,19 @@ namespace DemoStrategy.指标测试
                     {
                         // A D-over-K cross closes the falling stretch after it. Its minima go to
                         // the trough lists.
-                        if (thoughL == Double.MinValue || thoughL == Double.MaxValue)
+                        if (troughL == Double.MinValue || troughL == Double.MaxValue)
                         {
-                            kThoughList.Add(k[i]);
-                            jThoughList.Add(j[i]);
-                            lowThoughList.Add(ev.L[i]);
-                            realThoughList.Add(Math.Min(ev.O[i], ev.C[i]));
+                            kTroughList.Add(k[i]);
+                            jTroughList.Add(j[i]);
+                            lowTroughList.Add(ev.L[i]);
+                            realTroughList.Add(Math.Min(ev.O[i], ev.C[i]));
                         }
                         else
                         {
-                            kThoughList.Add(peakK);
-                            jThoughList.Add(peakJ);
-                            lowThoughList.Add(thoughL);
-                            realThoughList.Add(peakR);
+                            kTroughList.Add(peakK);
+                            jTroughList.Add(peakJ);
+                            lowTroughList.Add(troughL);
+                            realTroughList.Add(peakR);
                         }
                     }
 
@@ -186,7 +186,7 @@ namespace DemoStrategy.指标测试
                     peakJ = Double.MinValue;
                     peakH = Double.MinValue;
 
-                    thoughL = Double.MinValue;
+                    troughL = Double.MinValue;
 
                     peakR = Double.MinValue;
                 }
@@ -212,8 +212,8 @@ namespace DemoStrategy.指标测试
                             peakK = k[i];
                         if (j[i] < peakJ)
                             peakJ = j[i];
-                        if (ev.L[i] < thoughL)
-                            thoughL = ev.L[i];
+                        if (ev.L[i] < troughL)
+                            troughL = ev.L[i];
 
                         // r is the bottom of the candle body.
                         Double r = Math.Min(ev.O[i], ev.C[i]);
@@ -230,10 +230,10 @@ namespace DemoStrategy.指标测试
             jPeakList.Clear();
             highPeakList.Clear();
             realPeakList.Clear();
-            kThoughList.Clear();
-            jThoughList.Clear();
-            lowThoughList.Clear();
-            realThoughList.Clear();
+            kTroughList.Clear();
+            jTroughList.Clear();
+            lowTroughList.Clear();
+            realTroughList.Clear();
         }
     }
 }
