@@ -10,7 +10,7 @@ namespace DemoStrategy.功能测试
     {
         public EventStrategyBase evSameCycle = null;      // 一个与策略的周期相同的、其他品种的数据
 
-        public EventStrategyBase evMInute1 = null;      // 一个一分钟周期的、其他品种的数据
+        public EventStrategyBase evMinute1 = null;      // 一个一分钟周期的、其他品种的数据
 
         public override void OnStart()
         {
@@ -19,7 +19,7 @@ namespace DemoStrategy.功能测试
 
             // A separate one-minute series of the same contract, independent of the strategy's own
             // cycle.
-            evMInute1 = CreateSymbolData("IF1311",EnumDataCycle.MINUTE,1);
+            evMinute1 = CreateSymbolData("IF1311",EnumDataCycle.MINUTE,1);
         }
 
 
@@ -27,7 +27,7 @@ namespace DemoStrategy.功能测试
         {
             PrintLine(SYMBOL+",当前价格是"+C.LASTVALUE+",当前时间是:"+SERVERTIME.ToString("HH:mm:ss.fff"));
             PrintLine("IF1311,与策略相同周期，当前价格是" + evSameCycle.C.LASTVALUE);
-            PrintLine("IF1311,1分钟周期，当前价格是" + evMInute1.C.LASTVALUE);
+            PrintLine("IF1311,1分钟周期，当前价格是" + evMinute1.C.LASTVALUE);
         }
     }
 }

@@ -27,7 +27,7 @@ namespace DemoStrategy.策略范例
         private double avgSpread = 0;
         private bool canOpen = true;
         private bool canClose = false;
-        private bool greateThanAvg = true;
+        private bool greaterThanAvg = true;
         private bool buyIF1404 = true;
         /// <summary>
         /// Counts fills of either direction; two fills mean both legs of the current open or close
@@ -63,7 +63,7 @@ namespace DemoStrategy.策略范例
                 if (Math.Abs(IF1404.C.LAST - C.LAST) > Math.Abs(avgSpread) * (1 + Times))
                 {
                     PrintLine("当前价差为" + (IF1404.C.LAST - C.LAST));
-                    greateThanAvg = true;
+                    greaterThanAvg = true;
                     // Cleared before orders are sent, so later ticks cannot open again while these
                     // fill.
                     canOpen = false;
@@ -85,7 +85,7 @@ namespace DemoStrategy.策略范例
                 if (Math.Abs(IF1404.C.LAST - C.LAST) < Math.Abs(avgSpread) * (1 - Times))
                 {
                     PrintLine("当前价差为" + (IF1404.C.LAST - C.LAST));
-                    greateThanAvg = false;
+                    greaterThanAvg = false;
                     canOpen = false;
                     if (IF1404.C.LAST > C.LAST)
                     {
@@ -108,7 +108,7 @@ namespace DemoStrategy.策略范例
             if (canClose)
             {
                 //如果开仓时价差小于平均值
-                if (!greateThanAvg)
+                if (!greaterThanAvg)
                 {
                     //如果价差超过平均值的(1+Times)倍，平仓
                     if (Math.Abs(IF1404.C.LAST - C.LAST) > Math.Abs(avgSpread) * (1 + Times))
